@@ -7,9 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Timers;
-using ACWin7Hlpr;
 using ACCOMWrapperLib;
-using WPFPageOpenSample;
 
 namespace Access_Connections
 {
@@ -84,7 +82,7 @@ namespace Access_Connections
                 }
                 ArrayList arrProfile = new ArrayList();
                 // get Ethernet profiles 
-                arrProfile = GetProfilesOfType(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+                arrProfile = GetProfilesOfType(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
 
                 // No wired profile means a temporary one is made and connected. One profile
                 // connects directly. Several let the user choose.
@@ -117,7 +115,7 @@ namespace Access_Connections
             // it first.
             if (m_bIsEthernetConnected)
             {
-                string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+                string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
                 if (strProfileName == "") return;
 
                 // The property sheet opens on the adapter page only if the profile may be edited.
@@ -147,7 +145,7 @@ namespace Access_Connections
                 }
                 ArrayList arrProfile = new ArrayList();
                 // get Ethernet profiles 
-                arrProfile = GetProfilesOfType(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+                arrProfile = GetProfilesOfType(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
 
                 switch (arrProfile.Count)
                 {
@@ -176,7 +174,7 @@ namespace Access_Connections
             string strEthernetPnpID = "";
             System.Array vPnpIdList;
 
-            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
             if (vPnpIdList != null)
             {
                 // pick the first one is useable
@@ -205,7 +203,7 @@ namespace Access_Connections
             bool bReturnValue = false;
 
             System.Array vPnpIdList;
-            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
 
             if (vPnpIdList != null)
             {
@@ -280,7 +278,7 @@ namespace Access_Connections
             else
             {
                 ArrayList arrProfile = new ArrayList();
-                arrProfile = GetProfilesOfType(ACM_ADPT_TYPE.ACMADT_MODEM);
+                arrProfile = GetProfilesOfType(ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM);
                 // Passing true selects the standard modem wizard when no modem profile exists.
                 ConnectToProfile(arrProfile, true);
             }
@@ -570,7 +568,7 @@ namespace Access_Connections
             // The menu opens only for a connected profile this user may apply. Otherwise any open
             // menu is closed and removed, so a right click shows nothing stale.
             if (m_bIsEthernetConnected && CanLimitedUserApplyEthernetProfile()
-                && m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACMADT_ETHERNET) != "")
+                && m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET) != "")
             {
                 ContextMenu mnu = new ContextMenu();
                 m_objMainWindow.m_cViewWirelessLAN.AddEditPopMenuForConnectedAdapter(mnu, menuItemEditEthernet_Click);
@@ -602,7 +600,7 @@ namespace Access_Connections
         /// <param name="e"></param>
         private void menuItemEditEthernet_Click(object sender, RoutedEventArgs e)
         {
-            string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+            string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
             if (strProfileName == "") return;
 
             bool isProfileModifyable = AcPInvoke.IsProfileModifyableForWpf(strProfileName);
@@ -624,7 +622,7 @@ namespace Access_Connections
             // not connected.
             if (m_bIsModemConnected && m_objMainWindow.m_cViewWirelessLAN.CanLimitedUserApplyProfile())
             {
-                string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACMADT_MODEM);
+                string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM);
                 if (strProfileName == "") return;
                 ContextMenu mnu = new ContextMenu();
                 m_objMainWindow.m_cViewWirelessLAN.AddEditPopMenuForConnectedAdapter(mnu, menuItemEditModem_Click);
@@ -648,7 +646,7 @@ namespace Access_Connections
         /// <param name="e"></param>
         private void menuItemEditModem_Click(object sender, RoutedEventArgs e)
         {
-            string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACMADT_MODEM);
+            string strProfileName = m_objMainWindow.GetConnectedProfileByAdapter(ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM);
             if (strProfileName == "") return;
 
             bool isProfileModifyable = AcPInvoke.IsProfileModifyableForWpf(strProfileName);
@@ -893,7 +891,7 @@ namespace Access_Connections
                                     if (aAdptSettings[i].m_szPnpId.Equals(acmLocationInfo.m_szActiveAdptPnpId))
                                     {
                                         ACM_ADPT_TYPE thisAdaptType = aAdptSettings[i].m_eAdptType;
-                                        if (ACM_ADPT_TYPE.ACMADT_ETHERNET == thisAdaptType)
+                                        if (ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET == thisAdaptType)
                                         {
                                             m_bIsEthernetConnected = true;
                                             m_strConnectedEthernetProfileName = strProfileName;
@@ -907,7 +905,7 @@ namespace Access_Connections
                             else
                             {
                                 ACM_ADPT_TYPE thisAdaptType = aAdptSettings[0].m_eAdptType;
-                                if (ACM_ADPT_TYPE.ACMADT_ETHERNET == thisAdaptType)
+                                if (ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET == thisAdaptType)
                                 {
                                     m_bIsEthernetConnected = true;
                                     m_strConnectedEthernetProfileName = strProfileName;
@@ -963,7 +961,7 @@ namespace Access_Connections
                                     if (aAdptSettings[i].m_szPnpId.Equals(acmLocationInfo.m_szActiveAdptPnpId))
                                     {
                                         ACM_ADPT_TYPE thisAdaptType = aAdptSettings[i].m_eAdptType;
-                                        if (ACM_ADPT_TYPE.ACMADT_MODEM == thisAdaptType)
+                                        if (ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM == thisAdaptType)
                                         {
                                             m_bIsModemConnected = true;
                                             m_strConnectedModemProfileName = strProfileName;
@@ -977,7 +975,7 @@ namespace Access_Connections
                             else
                             {
                                 ACM_ADPT_TYPE thisAdaptType = aAdptSettings[0].m_eAdptType;
-                                if (ACM_ADPT_TYPE.ACMADT_MODEM == thisAdaptType)
+                                if (ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM == thisAdaptType)
                                 {
                                     m_bIsModemConnected = true;
                                     m_strConnectedModemProfileName = strProfileName;
@@ -1286,7 +1284,7 @@ namespace Access_Connections
             bool bIsEthernetAvailable = false;
 
             System.Array vPnpIdList;
-            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACMADT_ETHERNET);
+            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET);
             if (vPnpIdList != null)
             {
                 // pick the first one is useable
@@ -1315,7 +1313,7 @@ namespace Access_Connections
             bool bIsModemAvailable = false;
 
             System.Array vPnpIdList;
-            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACMADT_MODEM);
+            vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM);
             // Any modem PnP ID counts as found. Adapter status is not checked, unlike for
             // Ethernet.
             if (vPnpIdList != null && vPnpIdList.Length > 0)

@@ -50,7 +50,7 @@ namespace Access_Connections
                 if (bActivate == true)
                 {
                     p2p.Focus();
-                    Window1 wind = new Window1();
+                    Window1 wind = (Window1)System.Windows.Application.Current.MainWindow;
                     RegHlpr reg = new RegHlpr(wind);
                     reg.DisableSetWindowLocation();
                 }
@@ -64,7 +64,7 @@ namespace Access_Connections
             {
                 p2p.OnTabSelectionChanged(false);
             }            
-            Window1 wind = new Window1();
+            Window1 wind = (Window1)System.Windows.Application.Current.MainWindow;
             RegHlpr reg = new RegHlpr(wind);
             reg.EnableSetWindowLocation();
             

@@ -288,25 +288,24 @@ namespace Access_Connections
 				}
 				if (App.CommandLineArgs.Length > 0)
 				{
-					// Every pass tests CommandLineArgs[0], so only the first argument counts. With
-					// several arguments, the same message is posted once for each of them.
+					// Each argument is forwarded as its own message.
 					for (int j = 0; j < App.CommandLineArgs.Length; j++)
 					{
-						if (App.CommandLineArgs[0].Equals("findwlan", StringComparison.OrdinalIgnoreCase))
+						if (App.CommandLineArgs[j].Equals("findwlan", StringComparison.OrdinalIgnoreCase))
 						{
 							// 1025 is WM_USER_FINDWLAN, 1026 is WM_USER_SHOW_LOCATIONTAB, 7 is
 							// WM_SETFOCUS and 16 is WM_CLOSE. MessageProc handles the first three.
 							AcPInvoke.PostMessage(hExistingWnd, 1025u, IntPtr.Zero, IntPtr.Zero);
 						}
-						if (App.CommandLineArgs[0].Equals("showloctab", StringComparison.OrdinalIgnoreCase))
+						if (App.CommandLineArgs[j].Equals("showloctab", StringComparison.OrdinalIgnoreCase))
 						{
 							AcPInvoke.PostMessage(hExistingWnd, 1026u, IntPtr.Zero, IntPtr.Zero);
 						}
-						if (App.CommandLineArgs[0].Equals("focus", StringComparison.OrdinalIgnoreCase))
+						if (App.CommandLineArgs[j].Equals("focus", StringComparison.OrdinalIgnoreCase))
 						{
 							AcPInvoke.PostMessage(hExistingWnd, 7u, IntPtr.Zero, IntPtr.Zero);
 						}
-						if (App.CommandLineArgs[0].Equals("close", StringComparison.OrdinalIgnoreCase) || App.CommandLineArgs[0].Equals("x", StringComparison.OrdinalIgnoreCase))
+						if (App.CommandLineArgs[j].Equals("close", StringComparison.OrdinalIgnoreCase) || App.CommandLineArgs[j].Equals("x", StringComparison.OrdinalIgnoreCase))
 						{
 							AcPInvoke.PostMessage(hExistingWnd, 16u, IntPtr.Zero, IntPtr.Zero);
 						}
@@ -558,12 +557,12 @@ namespace Access_Connections
 			if (App.CommandLineArgs.Length > 0)
 			{
 				// When started with "close" or "x" and no other instance is running, the window
-				// closes. Execution still continues through the rest of this method after Shutdown
-				// is called.
+				// closes and the method stops there, as it does for an unsupported platform.
 				if (App.CommandLineArgs[0].Equals("close", StringComparison.OrdinalIgnoreCase) || App.CommandLineArgs[0].Equals("x", StringComparison.OrdinalIgnoreCase))
 				{
 					base.Close();
 					Application.Current.Shutdown();
+					return;
 				}
 				if (App.CommandLineArgs[0].Equals("findwlan", StringComparison.OrdinalIgnoreCase))
 				{
@@ -2339,7 +2338,7 @@ namespace Access_Connections
 			ACMADPTSETTINGS[] array = (ACMADPTSETTINGS[])fLocation.m_vAdptSettings;
 			if (array.Length == 1 && array[0].m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET)
 			{
-				AcLANAdptInfo adaptersInfoFromPnpID = this.AcPrfMgr.GetAdaptersInfoFromPnpID(array[0].m_szPnpId);
+				ACMADAPTERINFO adaptersInfoFromPnpID = this.AcPrfMgr.GetAdaptersInfoFromPnpID(array[0].m_szPnpId);
 				if (adaptersInfoFromPnpID.dwStatus == 0u)
 				{
 					bool adapterMediaConnectionStatus = this.AcPrfMgr.GetAdapterMediaConnectionStatus(array[0].m_szPnpId);
