@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using ACCOMWrapperLib;
-using Access_Connections.Resource;
 
 namespace Access_Connections
 {
@@ -26,11 +25,11 @@ namespace Access_Connections
         }
 
         /// <summary>
-        /// list the adapters of the selected profile: description and type
+        /// list the adapters of the selected profile
         /// </summary>
         private void LbProfiles_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            LvAdapters.Items.Clear();
+            LbAdapters.Items.Clear();
             string strProfileName = m_cEditLocSettings.LbProfiles.SelectedItem as string;
             if (strProfileName == null)
             {
@@ -38,31 +37,7 @@ namespace Access_Connections
             }
             foreach (ACMADPTSETTINGS sAdptSettings in m_objMainWindow.AcPrfMgr.GetLocation(strProfileName).m_vAdptSettings)
             {
-                LvAdapters.Items.Add(new string[] { sAdptSettings.m_szAdptDescr, GetAdapterTypeText(sAdptSettings.m_eAdptType) });
-            }
-        }
-
-        private static string GetAdapterTypeText(ACM_ADPT_TYPE eAdptType)
-        {
-            switch (eAdptType)
-            {
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET:
-                    return AccessConnectionsResource.WIRED_LAN;
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM:
-                    return AccessConnectionsResource.DIAL_UP;
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_ADSL:
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_CABLE:
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_PPPOE:
-                    return AccessConnectionsResource.WIRED_BROADBAND;
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN:
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX_WLAN:
-                    return AccessConnectionsResource.WIRELESS_LAN;
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN:
-                    return AccessConnectionsResource.WIRELESS_WAN;
-                case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX:
-                    return AccessConnectionsResource.WIMAX;
-                default:
-                    return AccessConnectionsResource.UNKNOWN;
+                LbAdapters.Items.Add(sAdptSettings.m_szAdptDescr);
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using ACCOMWrapperLib;
 
 namespace Access_Connections
@@ -22,16 +21,10 @@ namespace Access_Connections
         public AcAllWwanAdptsInfo GetAcAllWwanAdptsInfo()
         {
             AcAllWwanAdptsInfo allWwanAdptsInfo = new AcAllWwanAdptsInfo();
-            Array vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN);
-            int nCount = (vPnpIdList != null) ? vPnpIdList.Length : 0;
-
-            allWwanAdptsInfo.nNumOfWANAdapters = nCount;
-            allWwanAdptsInfo.nCurWANAdptNdx = (nCount > 0) ? 0 : -1;
-            allWwanAdptsInfo.arrayAllWANAdptInfo = new AcAdptInfo[nCount];
-            for (int i = 0; i < nCount; i++)
-            {
-                allWwanAdptsInfo.arrayAllWANAdptInfo[i].szPnpID = (string)vPnpIdList.GetValue(i);
-            }
+            bool[] arrIsMiniPCICard;
+            allWwanAdptsInfo.arrayAllWANAdptInfo = AcPageHlpr.GetAdapters(m_objMainWindow.AcPrfMgr, ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN, out arrIsMiniPCICard);
+            allWwanAdptsInfo.nNumOfWANAdapters = allWwanAdptsInfo.arrayAllWANAdptInfo.Length;
+            allWwanAdptsInfo.nCurWANAdptNdx = (allWwanAdptsInfo.nNumOfWANAdapters > 0) ? 0 : -1;
             return allWwanAdptsInfo;
         }
     }

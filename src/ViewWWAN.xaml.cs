@@ -78,16 +78,8 @@ namespace Access_Connections
         /// </summary>
         public void GetCacheGSMNetworks()
         {
-            LVwanNetworks.Items.Clear();
-            Array vNetworkList = m_objMainWindow.AcPrfMgr.GetNetworkList(GetCurrentPnpID());
-            if (vNetworkList != null)
-            {
-                foreach (ACMNETWORK acmNetwork in vNetworkList)
-                {
-                    LVwanNetworks.Items.Add(new { Name = acmNetwork.m_szName, Signal = acmNetwork.m_dwSignalStrength + "%" });
-                }
-            }
-            tbNoNetworks.Text = (LVwanNetworks.Items.Count == 0) ? AccessConnectionsResource.NO_NETWORKS_FOUND : "";
+            int nNetworks = AcPageHlpr.FillNetworkList(LVwanNetworks, m_objMainWindow.AcPrfMgr.GetNetworkList(GetCurrentPnpID()));
+            tbNoNetworks.Text = (nNetworks == 0) ? AccessConnectionsResource.NO_NETWORKS_FOUND : "";
             m_bWanSearchInProgress = false;
             m_bWanSearchFinishedButUInotUpdated = false;
         }
@@ -169,35 +161,8 @@ namespace Access_Connections
         /// </summary>
         public bool IsWwanProfileConnected()
         {
-            m_strConnectedWwanProfileName = "";
-            Array vLocationList = m_objMainWindow.AcPrfMgr.GetNonHiddenLocationList();
-            if (vLocationList == null)
-            {
-                return false;
-            }
-            foreach (string strProfileName in vLocationList)
-            {
-                ACMLOCATION acmLocationInfo = m_objMainWindow.AcPrfMgr.GetLocation(strProfileName);
-
-                // filter monitor mode profiles and profiles that are not connected
-                if (acmLocationInfo.m_bIsMonitorModeProfile == 1 || !m_objMainWindow.AcPrfMgr.GetProfileStatus(strProfileName, false))
-                {
-                    continue;
-                }
-                // In a multi-adapter profile only the adapter whose PnP ID matches the active one
-                // decides the type. With a single adapter its type is used directly.
-                ACMADPTSETTINGS[] aAdptSettings = (ACMADPTSETTINGS[])acmLocationInfo.m_vAdptSettings;
-                foreach (ACMADPTSETTINGS sAdptSettings in aAdptSettings)
-                {
-                    if ((aAdptSettings.Length == 1 || sAdptSettings.m_szPnpId.Equals(acmLocationInfo.m_szActiveAdptPnpId))
-                        && sAdptSettings.m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN)
-                    {
-                        m_strConnectedWwanProfileName = strProfileName;
-                        return true;
-                    }
-                }
-            }
-            return false;
+            m_strConnectedWwanProfileName = AcPageHlpr.GetConnectedProfile(m_objMainWindow.AcPrfMgr, ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN);
+            return m_strConnectedWwanProfileName != "";
         }
 
         /// <summary>
@@ -206,9 +171,8 @@ namespace Access_Connections
         /// </summary>
         public void UpDateConnectionStatus()
         {
-            tbConnectionStatus.Text = IsWwanProfileConnected()
-                ? string.Format(AccessConnectionsResource.CONNECTED_TO, m_strConnectedWwanProfileName)
-                : AccessConnectionsResource.NOT_CONNECTED;
+            IsWwanProfileConnected();
+            tbConnectionStatus.Text = AcPageHlpr.GetConnectionText(m_strConnectedWwanProfileName);
             RefreshUISignalStrengthStatus();
         }
 
@@ -217,17 +181,8 @@ namespace Access_Connections
         /// </summary>
         public void RefreshUIStatus()
         {
-            bool bRadioOn = false;
-            if (m_objMainWindow.AcPrfMgr.GetSoftwareControlledDeviceRadioStateInBIOS(ACM_BIOS_RADIO_TYPE.ACM_BIOS_RADIO_TYPE_WWAN, out bRadioOn) == 0)
-            {
-                tbRadioStatus.Text = bRadioOn ? AccessConnectionsResource.RADIO_ON : AccessConnectionsResource.RADIO_OFF;
-            }
-            // Airplane mode is on when the master radio is off.
-            bool bMasterRadioOn = false;
-            if (m_objMainWindow.AcPrfMgr.GetSoftwareControlledMasterRadioStateFromBIOS(out bMasterRadioOn) == 0)
-            {
-                tbAirplaneMode.Text = bMasterRadioOn ? AccessConnectionsResource.AIRPLANE_MODE_OFF : AccessConnectionsResource.AIRPLANE_MODE_ON;
-            }
+            tbRadioStatus.Text = AcPageHlpr.GetRadioText(m_objMainWindow.AcPrfMgr, ACM_BIOS_RADIO_TYPE.ACM_BIOS_RADIO_TYPE_WWAN);
+            tbAirplaneMode.Text = AcPageHlpr.GetAirplaneModeText(m_objMainWindow.AcPrfMgr);
             UpDateConnectionStatus();
         }
 

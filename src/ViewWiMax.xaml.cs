@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -42,18 +41,8 @@ namespace Access_Connections
         public AcAllWiMaxAdptsInfo GetAllWiMaxAdaptersInfo()
         {
             AcAllWiMaxAdptsInfo sAllWiMaxAdptsInfo = new AcAllWiMaxAdptsInfo();
-            System.Array vPnpIdList = m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX);
-            int nCount = (vPnpIdList == null) ? 0 : vPnpIdList.Length;
-
-            sAllWiMaxAdptsInfo.nNumOfWiMaxAdapters = nCount;
-            sAllWiMaxAdptsInfo.arrayAllWiMaxAdptInfo = new AcAdptInfo[nCount];
-            sAllWiMaxAdptsInfo.arrayIsMiniPCICard = new bool[nCount];
-            for (int i = 0; i < nCount; i++)
-            {
-                string szPnpId = (string)vPnpIdList.GetValue(i);
-                sAllWiMaxAdptsInfo.arrayAllWiMaxAdptInfo[i].szPnpID = szPnpId;
-                sAllWiMaxAdptsInfo.arrayIsMiniPCICard[i] = (m_objMainWindow.AcPrfMgr.GetAdaptersInfoFromPnpID(szPnpId).bIsMiniPCICard == 1);
-            }
+            sAllWiMaxAdptsInfo.arrayAllWiMaxAdptInfo = AcPageHlpr.GetAdapters(m_objMainWindow.AcPrfMgr, ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX, out sAllWiMaxAdptsInfo.arrayIsMiniPCICard);
+            sAllWiMaxAdptsInfo.nNumOfWiMaxAdapters = sAllWiMaxAdptsInfo.arrayAllWiMaxAdptInfo.Length;
             return sAllWiMaxAdptsInfo;
         }
 
@@ -62,12 +51,7 @@ namespace Access_Connections
         /// </summary>
         private string GetWiMaxPnpID()
         {
-            if (!m_strPnpID.Equals(""))
-            {
-                return m_strPnpID;
-            }
-            AcAllWiMaxAdptsInfo sAllWiMaxAdptsInfo = GetAllWiMaxAdaptersInfo();
-            return (sAllWiMaxAdptsInfo.nNumOfWiMaxAdapters > 0) ? sAllWiMaxAdptsInfo.arrayAllWiMaxAdptInfo[0].szPnpID : "";
+            return AcPageHlpr.GetPnpIdOrFirst(m_strPnpID, GetAllWiMaxAdaptersInfo().arrayAllWiMaxAdptInfo);
         }
 
         private void BtnFindWiMax_Click(object sender, RoutedEventArgs e)
@@ -108,16 +92,8 @@ namespace Access_Connections
         public void GetCacheWmaxNetowrks()
         {
             m_bWmaxSearchInProgress = false;
-            LVWiMaxNetworks.Items.Clear();
-            System.Array vNetworkList = m_objMainWindow.AcPrfMgr.GetNetworkList(GetWiMaxPnpID());
-            if (vNetworkList != null)
-            {
-                foreach (ACMNETWORK sNetwork in vNetworkList)
-                {
-                    LVWiMaxNetworks.Items.Add(new KeyValuePair<string, string>(sNetwork.m_szName, sNetwork.m_dwSignalStrength.ToString() + "%"));
-                }
-            }
-            tbSearchStatus.Text = (LVWiMaxNetworks.Items.Count == 0) ? AccessConnectionsResource.NO_NETWORKS_FOUND : "";
+            int nNetworks = AcPageHlpr.FillNetworkList(LVWiMaxNetworks, m_objMainWindow.AcPrfMgr.GetNetworkList(GetWiMaxPnpID()));
+            tbSearchStatus.Text = (nNetworks == 0) ? AccessConnectionsResource.NO_NETWORKS_FOUND : "";
         }
 
         private void BtnWiMAXdemo_Click(object sender, RoutedEventArgs e)
@@ -144,49 +120,17 @@ namespace Access_Connections
         /// </summary>
         public bool IsWiMaxProfileConnected()
         {
-            m_strConnectedWiMaxProfileName = "";
-
-            System.Array vLocationList = m_objMainWindow.AcPrfMgr.GetNonHiddenLocationList();
-            if (vLocationList != null)
-            {
-                foreach (string strProfileName in vLocationList)
-                {
-                    ACMLOCATION acmLocationInfo = m_objMainWindow.AcPrfMgr.GetLocation(strProfileName);
-
-                    // skip monitor mode profiles and profiles that are not connected
-                    if (acmLocationInfo.m_bIsMonitorModeProfile == 1 || !m_objMainWindow.AcPrfMgr.GetProfileStatus(strProfileName, false))
-                    {
-                        continue;
-                    }
-                    ACMADPTSETTINGS[] aAdptSettings = (ACMADPTSETTINGS[])acmLocationInfo.m_vAdptSettings;
-                    if (aAdptSettings == null)
-                    {
-                        continue;
-                    }
-                    // In a multi-adapter profile only the active adapter decides the type.
-                    foreach (ACMADPTSETTINGS sAdptSettings in aAdptSettings)
-                    {
-                        if ((aAdptSettings.Length == 1 || sAdptSettings.m_szPnpId.Equals(acmLocationInfo.m_szActiveAdptPnpId))
-                            && sAdptSettings.m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX)
-                        {
-                            m_strConnectedWiMaxProfileName = strProfileName;
-                            return true;
-                        }
-                    }
-                }
-            }
-
-            return false;
-        } // end of IsWiMaxProfileConnected
+            m_strConnectedWiMaxProfileName = AcPageHlpr.GetConnectedProfile(m_objMainWindow.AcPrfMgr, ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX);
+            return m_strConnectedWiMaxProfileName != "";
+        }
 
         /// <summary>
         /// shows the connected WiMAX profile, or that none is connected
         /// </summary>
         public void UpDateConnectionStatus()
         {
-            tbConnStatus.Text = IsWiMaxProfileConnected()
-                ? string.Format(AccessConnectionsResource.CONNECTED_TO, m_strConnectedWiMaxProfileName)
-                : AccessConnectionsResource.NOT_CONNECTED;
+            IsWiMaxProfileConnected();
+            tbConnStatus.Text = AcPageHlpr.GetConnectionText(m_strConnectedWiMaxProfileName);
         }
 
         /// <summary>
@@ -194,17 +138,8 @@ namespace Access_Connections
         /// </summary>
         public void RefreshUIStatus()
         {
-            bool bOn = false;
-            tbRadioStatus.Text = "";
-            if (m_objMainWindow.AcPrfMgr.GetSoftwareControlledDeviceRadioStateInBIOS(ACM_BIOS_RADIO_TYPE.ACM_BIOS_RADIO_TYPE_WIMAX, out bOn) == 0)
-            {
-                tbRadioStatus.Text = bOn ? AccessConnectionsResource.RADIO_ON : AccessConnectionsResource.RADIO_OFF;
-            }
-            // Airplane mode is on when the master radio is off.
-            if (m_objMainWindow.AcPrfMgr.GetSoftwareControlledMasterRadioStateFromBIOS(out bOn) == 0)
-            {
-                tbAirplaneMode.Text = bOn ? AccessConnectionsResource.AIRPLANE_MODE_OFF : AccessConnectionsResource.AIRPLANE_MODE_ON;
-            }
+            tbRadioStatus.Text = AcPageHlpr.GetRadioText(m_objMainWindow.AcPrfMgr, ACM_BIOS_RADIO_TYPE.ACM_BIOS_RADIO_TYPE_WIMAX);
+            tbAirplaneMode.Text = AcPageHlpr.GetAirplaneModeText(m_objMainWindow.AcPrfMgr);
             UpDateConnectionStatus();
         }
 

@@ -49,9 +49,18 @@ namespace Access_Connections
             FindWlan();
         }
 
+        /// <summary>
+        /// Without a connected Wi-Fi profile the page searches at once (this is how "findwlan"
+        /// reaches the search when it switches to this page); a connected page searches only when
+        /// asked, or through m_timerWiFiLoaded.
+        /// </summary>
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             RefreshUIStatus();
+            if (!m_bIsAnyProfileConnected)
+            {
+                FindWlan();
+            }
         }
 
         private void BtnFindWlan_Click(object sender, RoutedEventArgs e)
@@ -99,16 +108,9 @@ namespace Access_Connections
         /// </summary>
         public AcAllWlanAdptsInfo GetAllWlanAdaptersInfo()
         {
-            string[] aPnpIds = (string[])m_objMainWindow.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN) ?? new string[0];
             AcAllWlanAdptsInfo allWlanAdptsInfo = new AcAllWlanAdptsInfo();
-            allWlanAdptsInfo.nNumOfWLAdapters = aPnpIds.Length;
-            allWlanAdptsInfo.arrayAllWLAdptInfo = new AcAdptInfo[aPnpIds.Length];
-            allWlanAdptsInfo.arrayIsMiniPCICard = new bool[aPnpIds.Length];
-            for (int i = 0; i < aPnpIds.Length; i++)
-            {
-                allWlanAdptsInfo.arrayAllWLAdptInfo[i].szPnpID = aPnpIds[i];
-                allWlanAdptsInfo.arrayIsMiniPCICard[i] = m_objMainWindow.AcPrfMgr.GetAdaptersInfoFromPnpID(aPnpIds[i]).bIsMiniPCICard == 1;
-            }
+            allWlanAdptsInfo.arrayAllWLAdptInfo = AcPageHlpr.GetAdapters(m_objMainWindow.AcPrfMgr, ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN, out allWlanAdptsInfo.arrayIsMiniPCICard);
+            allWlanAdptsInfo.nNumOfWLAdapters = allWlanAdptsInfo.arrayAllWLAdptInfo.Length;
             return allWlanAdptsInfo;
         }
 
@@ -117,12 +119,7 @@ namespace Access_Connections
         /// </summary>
         private string GetPnpID()
         {
-            if (m_strPnpID != "")
-            {
-                return m_strPnpID;
-            }
-            AcAllWlanAdptsInfo allWlanAdptsInfo = GetAllWlanAdaptersInfo();
-            return (allWlanAdptsInfo.nNumOfWLAdapters > 0) ? allWlanAdptsInfo.arrayAllWLAdptInfo[0].szPnpID : "";
+            return AcPageHlpr.GetPnpIdOrFirst(m_strPnpID, GetAllWlanAdaptersInfo().arrayAllWLAdptInfo);
         }
 
         /// <summary>
@@ -131,33 +128,9 @@ namespace Access_Connections
         /// </summary>
         public bool IsWlanProfileConnected()
         {
-            m_bIsAnyProfileConnected = false;
-            m_strConnectedProfileName = "";
-            Array vLocationList = m_objMainWindow.AcPrfMgr.GetNonHiddenLocationList();
-            if (vLocationList == null)
-            {
-                return false;
-            }
-            foreach (string strProfileName in vLocationList)
-            {
-                ACMLOCATION acmLocationInfo = m_objMainWindow.AcPrfMgr.GetLocation(strProfileName);
-                if (acmLocationInfo.m_bIsMonitorModeProfile == 1 || !m_objMainWindow.AcPrfMgr.GetProfileStatus(strProfileName, false))
-                {
-                    continue;
-                }
-                ACMADPTSETTINGS[] aAdptSettings = (ACMADPTSETTINGS[])acmLocationInfo.m_vAdptSettings;
-                for (int i = 0; i < aAdptSettings.Length; i++)
-                {
-                    bool bDecides = aAdptSettings.Length == 1 || aAdptSettings[i].m_szPnpId.Equals(acmLocationInfo.m_szActiveAdptPnpId);
-                    if (bDecides && aAdptSettings[i].m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN)
-                    {
-                        m_bIsAnyProfileConnected = true;
-                        m_strConnectedProfileName = strProfileName;
-                        return true;
-                    }
-                }
-            }
-            return false;
+            m_strConnectedProfileName = AcPageHlpr.GetConnectedProfile(m_objMainWindow.AcPrfMgr, ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN);
+            m_bIsAnyProfileConnected = m_strConnectedProfileName != "";
+            return m_bIsAnyProfileConnected;
         }
 
         /// <summary>
@@ -172,18 +145,8 @@ namespace Access_Connections
             }
             string strPnpID = GetPnpID();
             m_objMainWindow.AcPrfMgr.StartNetworkScan(strPnpID);
-            ACMNETWORK[] aNetworks = (ACMNETWORK[])m_objMainWindow.AcPrfMgr.GetNetworkList(strPnpID) ?? new ACMNETWORK[0];
-            LVNetworks.Items.Clear();
-            foreach (ACMNETWORK network in aNetworks)
-            {
-                LVNetworks.Items.Add(new
-                {
-                    Name = network.m_szName,
-                    Signal = network.m_dwSignalStrength + "%",
-                    Secured = (network.m_bSecured != 0) ? AccessConnectionsResource.YES : AccessConnectionsResource.NO
-                });
-            }
-            tbNoNetworks.Visibility = (aNetworks.Length == 0) ? Visibility.Visible : Visibility.Collapsed;
+            int nNetworks = AcPageHlpr.FillNetworkList(LVNetworks, m_objMainWindow.AcPrfMgr.GetNetworkList(strPnpID));
+            tbNoNetworks.Visibility = (nNetworks == 0) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>
@@ -193,18 +156,14 @@ namespace Access_Connections
         {
             ProfileManagerClass acPrfMgr = m_objMainWindow.AcPrfMgr;
             bool bConnected = IsWlanProfileConnected();
-            tbStatus.Text = bConnected ? string.Format(AccessConnectionsResource.CONNECTED_TO, m_strConnectedProfileName) : AccessConnectionsResource.NOT_CONNECTED;
+            tbStatus.Text = AcPageHlpr.GetConnectionText(m_strConnectedProfileName);
             tbSignal.Text = "";
             if (bConnected)
             {
                 RefreshUISignalStrengthStatus(acPrfMgr.GetWlConnectionStatus(GetPnpID(), false).dwSignalQuality);
             }
-            bool bOn;
-            tbRadio.Text = (acPrfMgr.GetSoftwareControlledDeviceRadioStateInBIOS(ACM_BIOS_RADIO_TYPE.ACM_BIOS_RADIO_TYPE_WLAN, out bOn) != 0) ? ""
-                : (bOn ? AccessConnectionsResource.RADIO_ON : AccessConnectionsResource.RADIO_OFF);
-            // Airplane mode is on when the master radio is off.
-            tbAirplaneMode.Text = (acPrfMgr.GetSoftwareControlledMasterRadioStateFromBIOS(out bOn) != 0) ? ""
-                : (bOn ? AccessConnectionsResource.AIRPLANE_MODE_OFF : AccessConnectionsResource.AIRPLANE_MODE_ON);
+            tbRadio.Text = AcPageHlpr.GetRadioText(acPrfMgr, ACM_BIOS_RADIO_TYPE.ACM_BIOS_RADIO_TYPE_WLAN);
+            tbAirplaneMode.Text = AcPageHlpr.GetAirplaneModeText(acPrfMgr);
             RefreshDetailStatus();
             RefreshDetailsList();
         }
