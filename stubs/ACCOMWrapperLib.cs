@@ -292,6 +292,8 @@ namespace ACCOMWrapperLib
         private static string s_strLastActive = "";
         private static int s_nHwnd;
         private static AcApply s_apply;
+        /// <summary>The running service's "started" mutex (Window1.ACSVC_STARTED_MUTEXNAME), kept for the life of the process.</summary>
+        private static Mutex s_mutexStarted;
 
         // ---- notifications ----
         /// <summary>Stores the window that gets the progress, status, scan and wide-scan messages.</summary>
@@ -929,6 +931,7 @@ namespace ACCOMWrapperLib
                 return;
             }
             s_bLoaded = true;
+            s_mutexStarted = new Mutex(false, "Global\\_AcSvc_started_MutexName");
             string strPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AcSvc.xml");
             if (!File.Exists(strPath))
             {
