@@ -34,5 +34,16 @@ namespace Access_Connections
                 m_objMainWindow.p2pWnd.ActivateP2P(true);
             }
         }
+
+        /// <summary>
+        /// The tab is left: the control is told that it is no longer selected.
+        /// </summary>
+        private void Page_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (m_objMainWindow.p2pWnd != null)
+            {
+                m_objMainWindow.p2pWnd.ActivateP2P(false);
+            }
+        }
     }
 }

@@ -82,7 +82,8 @@ namespace Access_Connections
         }
 
         /// <summary>
-        /// The path of the WiMAX demo; "" when it is not installed.
+        /// The path of the WiMAX demo program: its registered install folder joined with
+        /// Window1.m_strIntelWiMAXdemoAppName; "" when no folder is registered.
         /// </summary>
         public string GetIntelWiMAXDemoInstallPath()
         {
@@ -90,8 +91,8 @@ namespace Access_Connections
             {
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(AC_REG_KEY))
                 {
-                    string strPath = (key == null) ? null : key.GetValue("WiMAXDemoPath") as string;
-                    return strPath ?? "";
+                    string strFolder = (key == null) ? null : key.GetValue("WiMAXDemoPath") as string;
+                    return string.IsNullOrEmpty(strFolder) ? "" : Path.Combine(strFolder, m_objMainWindow.m_strIntelWiMAXdemoAppName);
                 }
             }
             catch (Exception)

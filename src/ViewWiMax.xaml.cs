@@ -32,6 +32,12 @@ namespace Access_Connections
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             RefreshUIStatus();
+            // A search finished while another page was showing (Window1 cleared the flag, and the
+            // page still says it is searching): list its results now.
+            if (!m_bWmaxSearchInProgress && tbSearchStatus.Text == AccessConnectionsResource.SEARCHING)
+            {
+                GetCacheWmaxNetowrks();
+            }
         }
 
         /// <summary>

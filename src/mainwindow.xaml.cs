@@ -461,6 +461,7 @@ namespace Access_Connections
 				{
 					if (MessageBox.Show("Do you want to leave the peer to peer community?", "Access Connections", MessageBoxButton.YesNo) == MessageBoxResult.No)
 					{
+						this.m_bWindowCloseClicked = false;
 						return;
 					}
 					this.p2pWnd.Stop();
