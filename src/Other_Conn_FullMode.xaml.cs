@@ -406,7 +406,7 @@ namespace Access_Connections
             BtnEthernetConn.IsEnabled = IsEthernetAdapterFound();
             BtnModemConn.IsEnabled = IsModemAdapterFound();
             Cursor = null;
-            // The handler is added on every load, and Page_Unloaded does not remove it.
+            // The handler is added on every load and removed again in Page_Unloaded.
             m_objMainWindow.VpnStatusChanged += new Window1.VpnStatusChangedHandler(m_objMainWindow_VpnStatusChanged);
         }
 
@@ -424,6 +424,7 @@ namespace Access_Connections
         private void Page_Unloaded(object sender, RoutedEventArgs e)
         {
             m_TimerProfileStatus.Enabled = false;
+            m_objMainWindow.VpnStatusChanged -= new Window1.VpnStatusChangedHandler(m_objMainWindow_VpnStatusChanged);
         }
 
         public bool CanLimitedUserApplyEthernetProfile()
@@ -529,6 +530,7 @@ namespace Access_Connections
                         BtnEthernetConn.Style = (Style)TryFindResource("Ethernet_Connected");
                     }
                 }
+                BtnEthernetConn.Opacity = 1;
 
 
                 // When only Ethernet is up, the modem button is shown idle and dimmed to 0.5
@@ -695,6 +697,7 @@ namespace Access_Connections
                 {
                     BtnModemConn.Style = (Style)TryFindResource("Modem_Connected");
                 }
+                BtnModemConn.Opacity = 1;
 
 
                 // When only the modem is up, the Ethernet button is shown idle at half opacity.
@@ -1164,9 +1167,8 @@ namespace Access_Connections
                         // VPN connection has priority as seen in QS Bubbles, so show VPN IP address
                         // Get the VPN IP Address
                         System.Array arrVPNIpAddress = m_objMainWindow.AcPrfMgr.GetAdaptersIpAddress(vpnSettings.m_szPhBkEntryName, true).m_acmLANSettings.m_vStaticIp;
-                        // This array is not checked for null, unlike the adapter address array
-                        // above.
-                        if (arrVPNIpAddress.Length > 0)
+                        // A null VPN address array reads as no address assigned.
+                        if (arrVPNIpAddress != null && arrVPNIpAddress.Length > 0)
                         {
                             foreach (string strVPNIPAddr in arrVPNIpAddress)
                             {
@@ -1254,7 +1256,7 @@ namespace Access_Connections
                         // VPN connection has priority as seen in QS Bubbles, so show VPN IP address
                         // Get the VPN IP Address
                         System.Array arrVPNIpAddress = m_objMainWindow.AcPrfMgr.GetAdaptersIpAddress(vpnSettings.m_szPhBkEntryName, true).m_acmLANSettings.m_vStaticIp;
-                        if (arrVPNIpAddress.Length > 0)
+                        if (arrVPNIpAddress != null && arrVPNIpAddress.Length > 0)
                         {
                             foreach (string strVPNIPAddr in arrVPNIpAddress)
                             {

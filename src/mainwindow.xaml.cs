@@ -1417,7 +1417,7 @@ namespace Access_Connections
 					{
 						ACMCLANSETTINGS adaptersIpAddress2 = this.AcPrfMgr.GetAdaptersIpAddress(m_VpnSettings.m_szPhBkEntryName, true);
 						vStaticIp = adaptersIpAddress2.m_acmLANSettings.m_vStaticIp;
-						if (vStaticIp.Length > 0)
+						if (vStaticIp != null && vStaticIp.Length > 0)
 						{
 							foreach (string text5 in vStaticIp)
 							{
@@ -1553,7 +1553,7 @@ namespace Access_Connections
 			}
 			if (eAuthAlg == ACM_WL_AUTH_ALG.ACM_WL_AUTH_ALG_TTLS)
 			{
-				text = "802.1x / " + text3 + " / PEAP / " + text2;
+				text = "802.1x / " + text3 + " / TTLS / " + text2;
 				return text;
 			}
 			text = string.Concat(new string[]
@@ -1914,9 +1914,8 @@ namespace Access_Connections
 				}
 			}
 			// WM_USER_VPNPROC_EXIT (3005) is the message id given to LaunchVpn in
-			// btnLaunchVpn_Click. The combo box must have a selected item when it arrives, because
-			// SelectedItem is used with no null check.
-			if (WM_USER_VPNPROC_EXIT == msg)
+			// btnLaunchVpn_Click. With no profile selected there is no VPN button to refresh.
+			if (WM_USER_VPNPROC_EXIT == msg && this.ComboProfilesList.SelectedItem != null)
 			{
 				// Refresh the VPN button for the profile that is selected now, which may differ
 				// from the one the VPN was launched for.
