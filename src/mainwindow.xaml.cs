@@ -293,28 +293,27 @@ namespace Access_Connections
 					{
 						if (App.CommandLineArgs[j].Equals("findwlan", StringComparison.OrdinalIgnoreCase))
 						{
-							// 1025 is WM_USER_FINDWLAN, 1026 is WM_USER_SHOW_LOCATIONTAB, 7 is
-							// WM_SETFOCUS and 16 is WM_CLOSE. MessageProc handles the first three.
-							AcPInvoke.PostMessage(hExistingWnd, 1025u, IntPtr.Zero, IntPtr.Zero);
+							// MessageProc handles every message posted here but WM_CLOSE.
+							AcPInvoke.PostMessage(hExistingWnd, WM_USER_FINDWLAN, IntPtr.Zero, IntPtr.Zero);
 						}
 						if (App.CommandLineArgs[j].Equals("showloctab", StringComparison.OrdinalIgnoreCase))
 						{
-							AcPInvoke.PostMessage(hExistingWnd, 1026u, IntPtr.Zero, IntPtr.Zero);
+							AcPInvoke.PostMessage(hExistingWnd, WM_USER_SHOW_LOCATIONTAB, IntPtr.Zero, IntPtr.Zero);
 						}
 						if (App.CommandLineArgs[j].Equals("focus", StringComparison.OrdinalIgnoreCase))
 						{
-							AcPInvoke.PostMessage(hExistingWnd, 7u, IntPtr.Zero, IntPtr.Zero);
+							AcPInvoke.PostMessage(hExistingWnd, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 						}
 						if (App.CommandLineArgs[j].Equals("close", StringComparison.OrdinalIgnoreCase) || App.CommandLineArgs[j].Equals("x", StringComparison.OrdinalIgnoreCase))
 						{
-							AcPInvoke.PostMessage(hExistingWnd, 16u, IntPtr.Zero, IntPtr.Zero);
+							AcPInvoke.PostMessage(hExistingWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
 						}
 					}
 				}
 				else
 				{
 					// With no arguments, the running instance is only asked to come to the front.
-					AcPInvoke.PostMessage(hExistingWnd, 7u, IntPtr.Zero, IntPtr.Zero);
+					AcPInvoke.PostMessage(hExistingWnd, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 				}
 				this.m_bIsAppClosingDueToAnotherInstance = true;
 				Application.Current.Shutdown();
@@ -1618,17 +1617,17 @@ namespace Access_Connections
 				// AC_DISPLAY_PROGRESS_INDICATOR_BIT (4) set. For example, options 5 show it and
 				// options 3 do not.
 				bool flag = (notificationOptions & AC_DISPLAY_PROGRESS_INDICATOR_BIT) > 0;
-				// Only EVENT_PROFILE_CONNECT (3) and EVENT_PROFILE_DISCONNECT (4) drive the busy
-				// state. Other event types fall through with no UI change.
-				if (eventFromId.m_dwEventType == 3u || eventFromId.m_dwEventType == 4u)
+				// Only connect and disconnect events drive the busy state. Other event types fall
+				// through with no UI change.
+				if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT || eventFromId.m_dwEventType == EVENT_PROFILE_DISCONNECT)
 				{
 					uint dwProcessingFlags = eventFromId.m_dwProcessingFlags;
 					switch (dwProcessingFlags)
 					{
-					// ACEVENT_PROCESSING_INPROGRESS. This sets m_bWaitingForFinishEvent and
-					// disables every connection view until a FINISHED or ABORTED event clears the
-					// flag. If neither arrives, the views stay disabled.
-					case 2u:
+					// This sets m_bWaitingForFinishEvent and disables every connection view until a
+					// FINISHED or ABORTED event clears the flag. If neither arrives, the views stay
+					// disabled.
+					case ACEVENT_PROCESSING_INPROGRESS:
 						this.m_bWaitingForFinishEvent = true;
 						this.Connect.IsEnabled = false;
 						this.m_cViewWwan.BtnFindWAN.IsEnabled = false;
@@ -1639,7 +1638,7 @@ namespace Access_Connections
 						this.m_cViewWiMax.IsEnabled = false;
 						// Only a connect in progress turns the Connect button into a Stop button.
 						// A disconnect leaves it disabled, so it cannot be cancelled from here.
-						if (eventFromId.m_dwEventType == 3u && flag)
+						if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT && flag)
 						{
 							this.Connect.Visibility = Visibility.Visible;
 							this.Connect.IsEnabled = true;
@@ -1650,12 +1649,12 @@ namespace Access_Connections
 							this.pbConnProgress_Update();
 						}
 						break;
-					// ACEVENT_PROCESSING_FINISHED. A finish that arrives with no earlier
-					// in-progress event is ignored, because the flag it would clear was never set.
-					case 4u:
+					// A finish that arrives with no earlier in-progress event is ignored, because
+					// the flag it would clear was never set.
+					case ACEVENT_PROCESSING_FINISHED:
 						if (this.m_bWaitingForFinishEvent)
 						{
-							if (eventFromId.m_dwEventType == 3u)
+							if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT)
 							{
 								if (flag)
 								{
@@ -1701,7 +1700,7 @@ namespace Access_Connections
 								// disconnected means the apply failed, so the status popup is
 								// shown. The popup is modal and blocks this message handler until
 								// it is closed.
-								if (eventFromId.m_dwEventType == 3u)
+								if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT)
 								{
 									bool flag2 = false;
 									bool lanConnStatus = false;
@@ -1721,9 +1720,9 @@ namespace Access_Connections
 							break;
 						}
 						break;
-					// ACEVENT_PROCESSING_ABORTED. This restores the same controls as the finished
-					// branch but does not refresh the profile list or switch pages.
-					case 8u:
+					// This restores the same controls as the finished branch but does not refresh
+					// the profile list or switch pages.
+					case ACEVENT_PROCESSING_ABORTED:
 						if (this.m_bWaitingForFinishEvent)
 						{
 							this.ApplyAcUiConfigPolicyOnMainComboBox();
@@ -1735,7 +1734,7 @@ namespace Access_Connections
 							this.m_cViewWwan.IsEnabled = true;
 							this.m_cViewOtherConn.IsEnabled = true;
 							this.m_cViewWiMax.IsEnabled = true;
-							if (eventFromId.m_dwEventType == 3u)
+							if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT)
 							{
 								if (flag)
 								{
@@ -1784,10 +1783,10 @@ namespace Access_Connections
 			}
 			if (this.g_nAcSvcNotifyMsgForWanWmaxAsyncScanCompleted == msg)
 			{
-				// LPARAM_WAN_SCAN_COMPLETED (1). If the Mobile Broadband page is not showing, the
-				// results are not fetched. The view is instead flagged so it can pick up the
-				// finished scan when it is next shown.
-				if (1 == lParam.ToInt32())
+				// If the Mobile Broadband page is not showing, the results are not fetched. The
+				// view is instead flagged so it can pick up the finished scan when it is next
+				// shown.
+				if (LPARAM_WAN_SCAN_COMPLETED == lParam.ToInt32())
 				{
 					bool? isChecked = this.RBtnWWAN.IsChecked;
 					if (isChecked.Value)
@@ -1802,8 +1801,8 @@ namespace Access_Connections
 				}
 				else
 				{
-					// LPARAM_WMAX_SCAN_COMPLETED (2). Any other lParam value is ignored.
-					if (2 == lParam.ToInt32())
+					// Any other lParam value is ignored.
+					if (LPARAM_WMAX_SCAN_COMPLETED == lParam.ToInt32())
 					{
 						if (this.RBtnWiMax.IsChecked.Value)
 						{
@@ -1879,10 +1878,10 @@ namespace Access_Connections
 			{
 				this.EnableDisableMainWindowAero();
 			}
-			// WM_SETFOCUS (7) is also what a second instance posts to bring this window forward.
-			// If Activate fails, for example because Windows refuses the foreground change, the
+			// WM_SETFOCUS is also what a second instance posts to bring this window forward. If
+			// Activate fails, for example because Windows refuses the foreground change, the
 			// window is minimized and restored and then activated again.
-			if (7 == msg)
+			if (WM_SETFOCUS == msg)
 			{
 				this.WindowState = WindowState.Normal;
 				if (!base.Activate())
@@ -2466,9 +2465,8 @@ namespace Access_Connections
 		{
 			string profileName = this.btnLaunchVpn.Tag as string;
 			WindowInteropHelper windowInteropHelper = new WindowInteropHelper(this);
-			// 3005 makes the VPN process post WM_USER_VPNPROC_EXIT back to this window when it
-			// exits.
-			AcPInvoke.LaunchVpn(profileName, windowInteropHelper.Handle, 3005u);
+			// The VPN process posts WM_USER_VPNPROC_EXIT back to this window when it exits.
+			AcPInvoke.LaunchVpn(profileName, windowInteropHelper.Handle, WM_USER_VPNPROC_EXIT);
 			this.RefreshVpnLaunchButton(profileName);
 		}
 
