@@ -438,15 +438,15 @@ namespace Access_Connections
 				this.p2pWnd.Close();
 			}
 			this.m_TimerProfileStatus.Enabled = false;
-			uint num = 0u;
+			uint dwLastAcAdvancedView = 0u;
 			RegHlpr regHlpr = new RegHlpr(this);
 			AccessText accessText = (AccessText)this.BtnAdvanced.Content;
 			string text = accessText.Text;
 			if (text.Equals(AccessConnectionsResource.BASIC))
 			{
-				num = 1u;
+				dwLastAcAdvancedView = 1u;
 			}
-			regHlpr.SetLastAcAdvancedView(num);
+			regHlpr.SetLastAcAdvancedView(dwLastAcAdvancedView);
 			SystemEvents.PowerModeChanged -= new PowerModeChangedEventHandler(this.SystemEvents_PowerModeChanged);
 			Application.Current.Shutdown();
 		}
@@ -468,15 +468,15 @@ namespace Access_Connections
 				this.p2pWnd.Close();
 			}
 			this.m_TimerProfileStatus.Enabled = false;
-			uint num = 0u;
+			uint dwLastAcAdvancedView = 0u;
 			RegHlpr regHlpr = new RegHlpr(this);
 			AccessText accessText = (AccessText)this.BtnAdvanced.Content;
 			string text = accessText.Text;
 			if (text.Equals(AccessConnectionsResource.BASIC))
 			{
-				num = 1u;
+				dwLastAcAdvancedView = 1u;
 			}
-			regHlpr.SetLastAcAdvancedView(num);
+			regHlpr.SetLastAcAdvancedView(dwLastAcAdvancedView);
 			SystemEvents.PowerModeChanged -= new PowerModeChangedEventHandler(this.SystemEvents_PowerModeChanged);
 			this.Close();
 			Application.Current.Shutdown();
@@ -542,9 +542,9 @@ namespace Access_Connections
 			Array adptPnpIdList = this.AcPrfMgr.GetAdptPnpIdList(ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM);
 			if (adptPnpIdList != null)
 			{
-				foreach (string text in adptPnpIdList)
+				foreach (string strPnpId in adptPnpIdList)
 				{
-					if (text.Contains("USB\\VID_1AB7&PID_5730"))
+					if (strPnpId.Contains("USB\\VID_1AB7&PID_5730"))
 					{
 						this.m_objAcModUiConfigDetails.eMobileBroadband = AcModUiConfigDetails.ShowOrHide.Hide;
 						this.m_objAcModUiConfigDetails.eMobileBroadbandTool = AcModUiConfigDetails.ShowOrHide.Hide;
@@ -851,8 +851,8 @@ namespace Access_Connections
 		public void ShowOrHideAirplaneMode()
 		{
 			bool bMasterRadioOn = false;
-			int num = this.AcPrfMgr.IsSoftwareControlledMasterRadioSwitchPresent(out bMasterRadioOn);
-			if (num == 0)
+			int nResult = this.AcPrfMgr.IsSoftwareControlledMasterRadioSwitchPresent(out bMasterRadioOn);
+			if (nResult == 0)
 			{
 				this.m_bMasterRadioPresent = bMasterRadioOn;
 				if (this.m_bMasterRadioPresent)
@@ -1217,34 +1217,34 @@ namespace Access_Connections
 			if (this.IsAnyProfileConnected())
 			{
 				this.m_statusAcmLocation = this.AcPrfMgr.GetLocation(this.m_strConnectedProfileName);
-				ACMADPTSETTINGS[] array = (ACMADPTSETTINGS[])this.m_statusAcmLocation.m_vAdptSettings;
-				if (array != null)
+				ACMADPTSETTINGS[] adptSettings = (ACMADPTSETTINGS[])this.m_statusAcmLocation.m_vAdptSettings;
+				if (adptSettings != null)
 				{
 					// With an active PnP id and several adapters, the matching adapter is used.
 					// With a single adapter, that adapter is used even if its id does not match.
 					if (this.m_statusAcmLocation.m_szActiveAdptPnpId != "")
 					{
-						if (array.Length > 1)
+						if (adptSettings.Length > 1)
 						{
-							for (int i = 0; i < array.Length; i++)
+							for (int i = 0; i < adptSettings.Length; i++)
 							{
-								if (array[i].m_szPnpId.CompareTo(this.m_statusAcmLocation.m_szActiveAdptPnpId) == 0)
+								if (adptSettings[i].m_szPnpId.CompareTo(this.m_statusAcmLocation.m_szActiveAdptPnpId) == 0)
 								{
-									this.m_sCurrentAdptSettings = array[i];
+									this.m_sCurrentAdptSettings = adptSettings[i];
 									break;
 								}
 							}
 						}
 						else
 						{
-							this.m_sCurrentAdptSettings = array[0];
+							this.m_sCurrentAdptSettings = adptSettings[0];
 						}
 					}
 					else
 					{
-						if (array.Length > 0)
+						if (adptSettings.Length > 0)
 						{
-							this.m_sCurrentAdptSettings = array[0];
+							this.m_sCurrentAdptSettings = adptSettings[0];
 						}
 						else
 						{
@@ -1323,50 +1323,50 @@ namespace Access_Connections
 		/// </summary>
 		public string SetSummaryListView()
 		{
-			string text = "";
-			string text2;
+			string strSummary = "";
+			string strAdapter;
 			switch (this.m_sAdptType)
 			{
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET:
-				text2 = AccessConnectionsResource.WIRED_LAN;
+				strAdapter = AccessConnectionsResource.WIRED_LAN;
 				break;
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM:
-				text2 = AccessConnectionsResource.DIAL_UP;
+				strAdapter = AccessConnectionsResource.DIAL_UP;
 				break;
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_ADSL:
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_CABLE:
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_PPPOE:
-				text2 = AccessConnectionsResource.WIRED_BROADBAND;
+				strAdapter = AccessConnectionsResource.WIRED_BROADBAND;
 				break;
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN:
-				text2 = AccessConnectionsResource.WIRELESS_WAN;
+				strAdapter = AccessConnectionsResource.WIRELESS_WAN;
 				break;
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN:
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX_WLAN:
-				text2 = AccessConnectionsResource.WIRELESS_LAN;
+				strAdapter = AccessConnectionsResource.WIRELESS_LAN;
 				break;
 			case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX:
-				text2 = AccessConnectionsResource.WIMAX;
+				strAdapter = AccessConnectionsResource.WIMAX;
 				break;
 			default:
-				text2 = AccessConnectionsResource.UNKNOWN;
+				strAdapter = AccessConnectionsResource.UNKNOWN;
 				break;
 			}
 			if (this.m_bIsKnownWLCardUsed)
 			{
 				ACM_WL_CONNECTION_STATUS wlConnectionStatus = this.AcPrfMgr.GetWlConnectionStatus(this.m_sCurrentAdptSettings.m_szPnpId, false);
-				double num = 0.0;
+				double dSpeed = 0.0;
 				// Rates are in units of 100 bps. For example, 540 shows as 54 Kbps and 540000
 				// shows as 54 Mbps. The switch happens at 10000, which is 1 Mbps.
 				if (wlConnectionStatus.dwDataRate < 10000u)
 				{
-					num = (double)wlConnectionStatus.dwDataRate / 10.0;
-					text2 = text2 + " - " + num.ToString() + AccessConnectionsResource.KBPS;
+					dSpeed = (double)wlConnectionStatus.dwDataRate / 10.0;
+					strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.KBPS;
 				}
 				else
 				{
-					num = (double)wlConnectionStatus.dwDataRate / 10000.0;
-					text2 = text2 + " - " + num.ToString() + AccessConnectionsResource.MBPS;
+					dSpeed = (double)wlConnectionStatus.dwDataRate / 10000.0;
+					strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.MBPS;
 				}
 			}
 			else
@@ -1374,21 +1374,21 @@ namespace Access_Connections
 				// A speed of zero adds no speed suffix.
 				if (this.m_sCurrentAdptSettings.m_dwAdptSpeed > 0u)
 				{
-					double num2 = 0.0;
+					double dSpeed = 0.0;
 					if (this.m_sCurrentAdptSettings.m_dwAdptSpeed < 10000u)
 					{
-						num2 = (double)this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10.0;
-						text2 = text2 + " - " + num2.ToString() + AccessConnectionsResource.KBPS;
+						dSpeed = (double)this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10.0;
+						strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.KBPS;
 					}
 					else
 					{
-						num2 = (double)this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10000.0;
-						text2 = text2 + " - " + num2.ToString() + AccessConnectionsResource.MBPS;
+						dSpeed = (double)this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10000.0;
+						strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.MBPS;
 					}
 				}
 			}
-			text = text2;
-			string text3 = "";
+			strSummary = strAdapter;
+			string strIpAddress = "";
 			ACMCLANSETTINGS adaptersIpAddress = this.AcPrfMgr.GetAdaptersIpAddress(this.m_sCurrentAdptSettings.m_szPnpId, false);
 			Array vStaticIp = adaptersIpAddress.m_acmLANSettings.m_vStaticIp;
 			if (vStaticIp != null)
@@ -1396,76 +1396,76 @@ namespace Access_Connections
 				if (vStaticIp.Length > 0)
 				{
 					// Only the first address in the list is shown.
-					foreach (string text4 in vStaticIp)
+					foreach (string strIp in vStaticIp)
 					{
-						text3 = text4;
+						strIpAddress = strIp;
 						break;
 					}
 				}
 				else
 				{
-					text3 = AccessConnectionsResource.IP_NOT_ASSIGNED;
+					strIpAddress = AccessConnectionsResource.IP_NOT_ASSIGNED;
 				}
-				bool flag = this.AcPrfMgr.GetProfileStatus(this.m_strConnectedProfileName, true);
+				bool bConnected = this.AcPrfMgr.GetProfileStatus(this.m_strConnectedProfileName, true);
 				// While a built-in VPN is connected, its own address replaces the adapter's. A
 				// custom dialer keeps the adapter address.
-				if (Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bEnableVpn) && Convert.ToBoolean(flag))
+				if (Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bEnableVpn) && Convert.ToBoolean(bConnected))
 				{
 					ACMVPNSETTINGS m_VpnSettings = this.m_sCurrentAdptSettings.m_VpnSettings;
 					if (m_VpnSettings.m_szCustomDialer.Length == 0)
 					{
-						ACMCLANSETTINGS adaptersIpAddress2 = this.AcPrfMgr.GetAdaptersIpAddress(m_VpnSettings.m_szPhBkEntryName, true);
-						vStaticIp = adaptersIpAddress2.m_acmLANSettings.m_vStaticIp;
+						ACMCLANSETTINGS vpnIpAddress = this.AcPrfMgr.GetAdaptersIpAddress(m_VpnSettings.m_szPhBkEntryName, true);
+						vStaticIp = vpnIpAddress.m_acmLANSettings.m_vStaticIp;
 						if (vStaticIp != null && vStaticIp.Length > 0)
 						{
-							foreach (string text5 in vStaticIp)
+							foreach (string strIp in vStaticIp)
 							{
-								text3 = text5;
+								strIpAddress = strIp;
 								break;
 							}
 						}
 						else
 						{
-							text3 = AccessConnectionsResource.IP_NOT_ASSIGNED;
+							strIpAddress = AccessConnectionsResource.IP_NOT_ASSIGNED;
 						}
 					}
 				}
 			}
-			text = text + "\n" + text3;
-			string text6 = "";
+			strSummary = strSummary + "\n" + strIpAddress;
+			string strSecurity = "";
 			if (this.m_bIsKnownWLCardUsed)
 			{
 				// A Wi-Fi profile with no authentication, no auth mode and no encryption is taken
 				// to be managed by Windows.
 				if (this.sAcmcWlanSettings.m_acmWLANSettings.m_eAuthAlg == ACM_WL_AUTH_ALG.ACM_WL_AUTH_ALG_NO_AUTHENTICATION && this.sAcmcWlanSettings.m_acmWLANSettings.m_eAuthMode == ACM_WL_AUTH_MODE.ACM_WL_AUTH_MODE_NONE && this.sAcmcWlanSettings.m_acmWLANSettings.m_eEncryAlg == ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_NONE)
 				{
-					text6 = AccessConnectionsResource.CONFIGURED_BY_WINDOWS;
+					strSecurity = AccessConnectionsResource.CONFIGURED_BY_WINDOWS;
 				}
 				else
 				{
 					if (this.sAcmcWlanSettings.m_acmWLANSettings.m_eEncryAlg == ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_DISABLED)
 					{
-						text6 = AccessConnectionsResource.OPEN_NETWORK;
+						strSecurity = AccessConnectionsResource.OPEN_NETWORK;
 					}
 					else
 					{
-						text6 = this.GetSecurityString();
+						strSecurity = this.GetSecurityString();
 					}
 				}
-				text = text + "\n" + text6;
+				strSummary = strSummary + "\n" + strSecurity;
 			}
 			else if (this.m_bIsShowWANConnStatus)
 			{
-				// text6 is still empty here, so a Mobile Broadband status line adds only a blank
-				// third line.
-				text = text + "\n" + text6;
+				// strSecurity is still empty here, so a Mobile Broadband status line adds only a
+				// blank third line.
+				strSummary = strSummary + "\n" + strSecurity;
 			}
 			else if (this.m_sAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET && this.m_bWiredOrWLANSecurityEnabled)
 			{
-				text6 = AccessConnectionsResource.AUTH_8021X;
-				text = text + "\n" + text6;
+				strSecurity = AccessConnectionsResource.AUTH_8021X;
+				strSummary = strSummary + "\n" + strSecurity;
 			}
-			return text;
+			return strSummary;
 		}
 
 		/// <summary>
@@ -1474,96 +1474,96 @@ namespace Access_Connections
 		/// </summary>
 		public string GetSecurityString()
 		{
-			string text = "";
-			string text2 = "";
-			string text3 = "";
+			string strSecurity = "";
+			string strCipher = "";
+			string strAuthMode = "";
 			ACM_WL_ENCRY_ALG eEncryAlg = this.sAcmcWlanSettings.m_acmWLANSettings.m_eEncryAlg;
 			switch (eEncryAlg)
 			{
 			case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_TKIP:
-				text2 += "TKIP";
+				strCipher += "TKIP";
 				break;
 			case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_AES:
-				text2 += "AES";
+				strCipher += "AES";
 				break;
 			case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_CKIP40:
 			case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_CKIP104:
-				text2 += "CKIP";
+				strCipher += "CKIP";
 				break;
 			default:
 				// Any cipher not listed, including the WEP variants, is labelled WEP.
-				text2 += "WEP";
+				strCipher += "WEP";
 				break;
 			}
-			bool flag = false;
+			bool bWpaMode = false;
 			switch (this.sAcmcWlanSettings.m_acmWLANSettings.m_eAuthMode)
 			{
 			case ACM_WL_AUTH_MODE.ACM_WL_AUTH_MODE_WPA_PSK:
-				text = "WPA-PSK / " + text2;
-				return text;
+				strSecurity = "WPA-PSK / " + strCipher;
+				return strSecurity;
 			case ACM_WL_AUTH_MODE.ACM_WL_AUTH_MODE_WPA2_PSK:
-				text = "WPA2-PSK / " + text2;
-				return text;
+				strSecurity = "WPA2-PSK / " + strCipher;
+				return strSecurity;
 			case ACM_WL_AUTH_MODE.ACM_WL_AUTH_MODE_WPA:
-				text3 = "WPA";
-				flag = true;
+				strAuthMode = "WPA";
+				bWpaMode = true;
 				break;
 			case ACM_WL_AUTH_MODE.ACM_WL_AUTH_MODE_WPA2:
-				text3 = "WPA2";
-				flag = true;
+				strAuthMode = "WPA2";
+				bWpaMode = true;
 				break;
 			}
 			ACM_WL_AUTH_ALG eAuthAlg = this.sAcmcWlanSettings.m_acmWLANSettings.m_eAuthAlg;
 			switch (eAuthAlg)
 			{
 			case ACM_WL_AUTH_ALG.ACM_WL_AUTH_ALG_LEAP:
-				text = "802.1x / LEAP / " + text2;
-				return text;
+				strSecurity = "802.1x / LEAP / " + strCipher;
+				return strSecurity;
 			case ACM_WL_AUTH_ALG.ACM_WL_AUTH_ALG_EAPFAST:
-				text = "802.1x / EAP-FAST / " + text2;
-				return text;
+				strSecurity = "802.1x / EAP-FAST / " + strCipher;
+				return strSecurity;
 			}
 			if (eAuthAlg == ACM_WL_AUTH_ALG.ACM_WL_AUTH_ALG_NO_AUTHENTICATION)
 			{
 				switch (this.sAcmcWlanSettings.m_acmWLANSettings.m_eEncryAlg)
 				{
 				case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_DISABLED:
-					text = AccessConnectionsResource.NONE;
+					strSecurity = AccessConnectionsResource.NONE;
 					break;
 				case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_WEP40:
-					text = AccessConnectionsResource.WEP_40;
+					strSecurity = AccessConnectionsResource.WEP_40;
 					break;
 				case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_WEP104:
-					text = AccessConnectionsResource.WEP_104;
+					strSecurity = AccessConnectionsResource.WEP_104;
 					break;
 				case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_CKIP40:
-					text = AccessConnectionsResource.CKIP_40;
+					strSecurity = AccessConnectionsResource.CKIP_40;
 					break;
 				case ACM_WL_ENCRY_ALG.ACM_WL_ENCRY_ALG_CKIP104:
-					text = AccessConnectionsResource.CKIP_104;
+					strSecurity = AccessConnectionsResource.CKIP_104;
 					break;
 				}
-				return text;
+				return strSecurity;
 			}
 			// With no WPA or WPA2 mode, 802.1x is labelled plain EAP.
-			if (!flag)
+			if (!bWpaMode)
 			{
-				text3 = "EAP";
+				strAuthMode = "EAP";
 			}
 			if (eAuthAlg == ACM_WL_AUTH_ALG.ACM_WL_AUTH_ALG_TTLS)
 			{
-				text = "802.1x / " + text3 + " / TTLS / " + text2;
-				return text;
+				strSecurity = "802.1x / " + strAuthMode + " / TTLS / " + strCipher;
+				return strSecurity;
 			}
-			text = string.Concat(new string[]
+			strSecurity = string.Concat(new string[]
 			{
 				"802.1x / ",
-				text3,
+				strAuthMode,
 				" / ",
-				text2,
+				strCipher,
 				" / EAP"
 			});
-			return text;
+			return strSecurity;
 		}
 
 		/// <summary>
@@ -1577,17 +1577,15 @@ namespace Access_Connections
 			Array nonHiddenLocationList = this.AcPrfMgr.GetNonHiddenLocationList();
 			if (nonHiddenLocationList != null)
 			{
-				foreach (string text in nonHiddenLocationList)
+				foreach (string strProfileName in nonHiddenLocationList)
 				{
-					ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(text);
+					ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(strProfileName);
 					if (acmLocation.m_bIsMonitorModeProfile != 1)
 					{
-						bool lanConnStatus = false;
-						bool profileStatus = this.AcPrfMgr.GetProfileStatus(text, lanConnStatus);
-						if (profileStatus)
+						if (this.AcPrfMgr.GetProfileStatus(strProfileName, false))
 						{
 							this.m_bIsAnyProfileConnected = true;
-							this.m_strConnectedProfileName = text;
+							this.m_strConnectedProfileName = strProfileName;
 							return true;
 						}
 					}
@@ -1616,7 +1614,7 @@ namespace Access_Connections
 				// The progress bar is shown only when the user's notification options have
 				// AC_DISPLAY_PROGRESS_INDICATOR_BIT (4) set. For example, options 5 show it and
 				// options 3 do not.
-				bool flag = (notificationOptions & AC_DISPLAY_PROGRESS_INDICATOR_BIT) > 0;
+				bool bShowProgress = (notificationOptions & AC_DISPLAY_PROGRESS_INDICATOR_BIT) > 0;
 				// Only connect and disconnect events drive the busy state. Other event types fall
 				// through with no UI change.
 				if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT || eventFromId.m_dwEventType == EVENT_PROFILE_DISCONNECT)
@@ -1638,7 +1636,7 @@ namespace Access_Connections
 						this.m_cViewWiMax.IsEnabled = false;
 						// Only a connect in progress turns the Connect button into a Stop button.
 						// A disconnect leaves it disabled, so it cannot be cancelled from here.
-						if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT && flag)
+						if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT && bShowProgress)
 						{
 							this.Connect.Visibility = Visibility.Visible;
 							this.Connect.IsEnabled = true;
@@ -1656,7 +1654,7 @@ namespace Access_Connections
 						{
 							if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT)
 							{
-								if (flag)
+								if (bShowProgress)
 								{
 									this.pbConnProgress.Value = 100.0;
 								}
@@ -1702,10 +1700,7 @@ namespace Access_Connections
 								// it is closed.
 								if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT)
 								{
-									bool flag2 = false;
-									bool lanConnStatus = false;
-									flag2 = this.AcPrfMgr.GetProfileStatus(eventFromId.m_szProfileName, lanConnStatus);
-									if (!flag2)
+									if (!this.AcPrfMgr.GetProfileStatus(eventFromId.m_szProfileName, false))
 									{
 										ConnStatusPopUp connStatusPopUp = new ConnStatusPopUp(this, eventFromId.m_szProfileName);
 										connStatusPopUp.Owner = this;
@@ -1736,7 +1731,7 @@ namespace Access_Connections
 							this.m_cViewWiMax.IsEnabled = true;
 							if (eventFromId.m_dwEventType == EVENT_PROFILE_CONNECT)
 							{
-								if (flag)
+								if (bShowProgress)
 								{
 									this.pbConnProgress.Value = 100.0;
 								}
@@ -1757,20 +1752,18 @@ namespace Access_Connections
 				this.m_timerConnDetails.Stop();
 				this.m_timerConnDetails.Interval = new TimeSpan(0, 0, 0, 0, 500);
 				this.m_timerConnDetails.Start();
-				ACMEVENT eventFromId2 = this.AcPrfMgr.GetEventFromId(lParam.ToInt32());
+				ACMEVENT eventFromId = this.AcPrfMgr.GetEventFromId(lParam.ToInt32());
 				// Event type 2 is skipped for the page switch. For any other type, the page
 				// follows the last active location only while that profile still reports
 				// connected.
-				if (eventFromId2.m_dwEventType != 2u)
+				if (eventFromId.m_dwEventType != 2u)
 				{
 					string lastActiveLocation = this.AcPrfMgr.GetLastActiveLocation();
 					// lastActiveLocation is dereferenced with no null check here, unlike the
 					// resume path, which tests for null first.
 					if (!lastActiveLocation.Equals("") && this.IsProfileNameExists(lastActiveLocation))
 					{
-						bool flag3 = false;
-						flag3 = this.AcPrfMgr.GetProfileStatus(lastActiveLocation, false);
-						if (flag3)
+						if (this.AcPrfMgr.GetProfileStatus(lastActiveLocation, false))
 						{
 							this.SwitchToConnectedPage(lastActiveLocation);
 							if (this.m_oViewSoftAPPage != null)
@@ -1930,8 +1923,8 @@ namespace Access_Connections
 		/// </summary>
 		public void EnableDisableMainWindowAero()
 		{
-			bool flag = AcPInvoke.DwmIsCompositionEnabled();
-			if (flag)
+			bool bCompositionEnabled = AcPInvoke.DwmIsCompositionEnabled();
+			if (bCompositionEnabled)
 			{
 				this.Background.Opacity = 0.75;
 				return;
@@ -1950,28 +1943,25 @@ namespace Access_Connections
 			ACM_ADPT_TYPE eAdptType = ACM_ADPT_TYPE.ACM_ADPT_TYPE_UNKNOWN;
 			if (acmLocation.m_bIsMonitorModeProfile != 1)
 			{
-				bool flag = false;
-				bool lanConnStatus = false;
-				flag = this.AcPrfMgr.GetProfileStatus(strActiveProfile, lanConnStatus);
-				if (flag)
+				if (this.AcPrfMgr.GetProfileStatus(strActiveProfile, false))
 				{
-					ACMADPTSETTINGS[] array = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
+					ACMADPTSETTINGS[] adptSettings = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
 					// With several adapters, the last one matching the active PnP id wins.
-					if (array.Length > 0)
+					if (adptSettings.Length > 0)
 					{
-						if (array.Length > 1)
+						if (adptSettings.Length > 1)
 						{
-							for (int i = 0; i < array.Length; i++)
+							for (int i = 0; i < adptSettings.Length; i++)
 							{
-								if (array[i].m_szPnpId.Equals(acmLocation.m_szActiveAdptPnpId))
+								if (adptSettings[i].m_szPnpId.Equals(acmLocation.m_szActiveAdptPnpId))
 								{
-									eAdptType = array[i].m_eAdptType;
+									eAdptType = adptSettings[i].m_eAdptType;
 								}
 							}
 						}
 						else
 						{
-							eAdptType = array[0].m_eAdptType;
+							eAdptType = adptSettings[0].m_eAdptType;
 						}
 					}
 				}
@@ -2031,10 +2021,10 @@ namespace Access_Connections
 					}
 				}
 			}
-			string text = (this.ComboProfilesList.SelectedItem != null) ? this.ComboProfilesList.SelectedItem.ToString() : "";
-			if (text != null && text.Length != 0)
+			string profileName = (this.ComboProfilesList.SelectedItem != null) ? this.ComboProfilesList.SelectedItem.ToString() : "";
+			if (profileName != null && profileName.Length != 0)
 			{
-				this.RefreshVpnLaunchButton(text);
+				this.RefreshVpnLaunchButton(profileName);
 			}
 		}
 
@@ -2045,10 +2035,7 @@ namespace Access_Connections
 		/// </summary>
 		private void SaveProfileDialog(string ParamstrProfileName)
 		{
-			bool flag = false;
-			bool lanConnStatus = false;
-			flag = this.AcPrfMgr.GetProfileStatus(ParamstrProfileName, lanConnStatus);
-			if (flag)
+			if (this.AcPrfMgr.GetProfileStatus(ParamstrProfileName, false))
 			{
 				SaveLocProfile saveLocProfile = new SaveLocProfile(this, ParamstrProfileName);
 				saveLocProfile.Owner = this;
@@ -2062,22 +2049,22 @@ namespace Access_Connections
 			{
 				ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(ParamstrProfileName);
 				ACM_ADPT_TYPE eAdptType = ACM_ADPT_TYPE.ACM_ADPT_TYPE_UNKNOWN;
-				ACMADPTSETTINGS[] array = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
-				if (array.Length > 0)
+				ACMADPTSETTINGS[] adptSettings = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
+				if (adptSettings.Length > 0)
 				{
-					if (array.Length > 1)
+					if (adptSettings.Length > 1)
 					{
-						for (int i = 0; i < array.Length; i++)
+						for (int i = 0; i < adptSettings.Length; i++)
 						{
-							if (array[i].m_szPnpId.Equals(acmLocation.m_szActiveAdptPnpId))
+							if (adptSettings[i].m_szPnpId.Equals(acmLocation.m_szActiveAdptPnpId))
 							{
-								eAdptType = array[i].m_eAdptType;
+								eAdptType = adptSettings[i].m_eAdptType;
 							}
 						}
 					}
 					else
 					{
-						eAdptType = array[0].m_eAdptType;
+						eAdptType = adptSettings[0].m_eAdptType;
 					}
 				}
 				if (eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN)
@@ -2115,9 +2102,9 @@ namespace Access_Connections
 			Array locationList = this.AcPrfMgr.GetLocationList();
 			if (locationList != null)
 			{
-				foreach (string text in locationList)
+				foreach (string strName in locationList)
 				{
-					if (text.CompareTo(strProfileName) == 0)
+					if (strName.CompareTo(strProfileName) == 0)
 					{
 						result = true;
 						break;
@@ -2139,12 +2126,12 @@ namespace Access_Connections
 			this.ComboProfilesList.Items.Clear();
 			if (nonHiddenLocationList != null)
 			{
-				foreach (string text in nonHiddenLocationList)
+				foreach (string strProfileName in nonHiddenLocationList)
 				{
-					this.ComboProfilesList.Items.Add(text);
-					if (text.CompareTo(lastActiveLocation) == 0)
+					this.ComboProfilesList.Items.Add(strProfileName);
+					if (strProfileName.CompareTo(lastActiveLocation) == 0)
 					{
-						this.ComboProfilesList.SelectedItem = text;
+						this.ComboProfilesList.SelectedItem = strProfileName;
 					}
 				}
 			}
@@ -2190,8 +2177,8 @@ namespace Access_Connections
 			{
 				return;
 			}
-			bool flag = AcPInvoke.IsProfileModifyableForWpf(connectedProfileByAdapter);
-			if (flag)
+			bool bModifiable = AcPInvoke.IsProfileModifyableForWpf(connectedProfileByAdapter);
+			if (bModifiable)
 			{
 				long handle = new WindowInteropHelper(this).Handle.ToInt64();
 				AcPInvoke.LaunchPageOfEditPropSheetForWpf(connectedProfileByAdapter, AcPInvoke.AC_WIZARD_ACTIVE_PAGE.AC_SET_ACTIVE_ADAPTER_PAGE, handle);
@@ -2235,28 +2222,25 @@ namespace Access_Connections
 				this.ComboProfilesList.IsEnabled = true;
 				if (this.ComboProfilesList.SelectedItem != null)
 				{
-					string text = this.ComboProfilesList.SelectedItem.ToString();
-					this.RefreshVpnLaunchButton(text);
-					ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(text);
+					string strProfileName = this.ComboProfilesList.SelectedItem.ToString();
+					this.RefreshVpnLaunchButton(strProfileName);
+					ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(strProfileName);
 					ACMADPTSETTINGS[] adptSettings = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
 					if (acmLocation.m_bIsMonitorModeProfile != 1)
 					{
-						bool flag = AcPInvoke.IsProfileAppliableForWpf(text);
+						bool bAppliable = AcPInvoke.IsProfileAppliableForWpf(strProfileName);
 						if (!this.m_bWaitingForFinishEvent)
 						{
-							this.Connect.IsEnabled = flag;
+							this.Connect.IsEnabled = bAppliable;
 						}
-						bool flag2 = false;
-						bool lanConnStatus = false;
-						flag2 = this.AcPrfMgr.GetProfileStatus(text, lanConnStatus);
-						if (flag2)
+						if (this.AcPrfMgr.GetProfileStatus(strProfileName, false))
 						{
 							this.Connect.Content = this.GetAccessText(AccessConnectionsResource.DisconnectAccessKey);
 							// A connected mobile broadband profile can be disconnected here only
 							// if it was connected through this tool.
 							if (!this.m_bWaitingForFinishEvent && adptSettings.Length > 0 && adptSettings[0].m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN)
 							{
-								this.Connect.IsEnabled = (flag && Convert.ToBoolean(acmLocation.m_acWanSettings.m_bConnectUsingAc));
+								this.Connect.IsEnabled = (bAppliable && Convert.ToBoolean(acmLocation.m_acWanSettings.m_bConnectUsingAc));
 							}
 						}
 						else
@@ -2298,26 +2282,26 @@ namespace Access_Connections
 			}
 			if (text.Equals(AccessConnectionsResource.ConnectAccessKey))
 			{
-				string text2 = this.ComboProfilesList.SelectedValue.ToString();
+				string strProfileName = this.ComboProfilesList.SelectedValue.ToString();
 				// A wired profile whose cable is unplugged is not sent. The button is enabled
 				// again at once instead.
-				if (!this.IsEthernetProfileAndCablePluggedIn(text2))
+				if (!this.IsEthernetProfileAndCablePluggedIn(strProfileName))
 				{
 					this.Connect.IsEnabled = true;
 					return;
 				}
-				this.AcPrfMgr.ConnectProfile(text2);
+				this.AcPrfMgr.ConnectProfile(strProfileName);
 				return;
 			}
 			else
 			{
 				if (text.Equals(AccessConnectionsResource.DisconnectAccessKey))
 				{
-					string text3 = this.ComboProfilesList.SelectedValue.ToString();
+					string strProfileName = this.ComboProfilesList.SelectedValue.ToString();
 					// Stops SaveProfileDialog from opening the wizard for a profile the user
 					// disconnected on purpose.
 					this.m_bLaunchToWizard = true;
-					this.AcPrfMgr.DisconnectProfile(text3);
+					this.AcPrfMgr.DisconnectProfile(strProfileName);
 					return;
 				}
 				if (text.Equals(AccessConnectionsResource.STOP))
@@ -2333,14 +2317,14 @@ namespace Access_Connections
 		/// </summary>
 		public bool IsEthernetProfileAndCablePluggedIn(string strProfName)
 		{
-			ACMLOCATION fLocation = this.AcPrfMgr.GetLocation(strProfName);
-			ACMADPTSETTINGS[] array = (ACMADPTSETTINGS[])fLocation.m_vAdptSettings;
-			if (array.Length == 1 && array[0].m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET)
+			ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(strProfName);
+			ACMADPTSETTINGS[] adptSettings = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
+			if (adptSettings.Length == 1 && adptSettings[0].m_eAdptType == ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET)
 			{
-				ACMADAPTERINFO adaptersInfoFromPnpID = this.AcPrfMgr.GetAdaptersInfoFromPnpID(array[0].m_szPnpId);
+				ACMADAPTERINFO adaptersInfoFromPnpID = this.AcPrfMgr.GetAdaptersInfoFromPnpID(adptSettings[0].m_szPnpId);
 				if (adaptersInfoFromPnpID.dwStatus == 0u)
 				{
-					bool adapterMediaConnectionStatus = this.AcPrfMgr.GetAdapterMediaConnectionStatus(array[0].m_szPnpId);
+					bool adapterMediaConnectionStatus = this.AcPrfMgr.GetAdapterMediaConnectionStatus(adptSettings[0].m_szPnpId);
 					if (!adapterMediaConnectionStatus)
 					{
 						MessageBox.Show(this,AccessConnectionsResource.WARN_PLUGIN_ETHERNET_CABLE, AccessConnectionsResource.AccessConnections, MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -2367,14 +2351,14 @@ namespace Access_Connections
 			string text = accessText.Text;
 			if (text.Equals(AccessConnectionsResource.BASIC))
 			{
-				AdvLocSettings content = new AdvLocSettings(this);
-				this.FrameMyLocSettings.Navigate(content);
+				AdvLocSettings advLocSettings = new AdvLocSettings(this);
+				this.FrameMyLocSettings.Navigate(advLocSettings);
 				return;
 			}
 			if (text.Equals(AccessConnectionsResource.ADVANCED))
 			{
-				EditLocationSettings content2 = new EditLocationSettings(this);
-				this.FrameMyLocSettings.Navigate(content2);
+				EditLocationSettings editLocationSettings = new EditLocationSettings(this);
+				this.FrameMyLocSettings.Navigate(editLocationSettings);
 			}
 		}
 
@@ -2403,14 +2387,14 @@ namespace Access_Connections
 			{
 				if (!this.AcMainTabControl.Items.Contains(this.TabP2PCommunity))
 				{
-					int num = this.AcMainTabControl.Items.IndexOf(this.TabTools);
-					if (num == -1)
+					int nToolsIndex = this.AcMainTabControl.Items.IndexOf(this.TabTools);
+					if (nToolsIndex == -1)
 					{
 						this.AcMainTabControl.Items.Add(this.TabP2PCommunity);
 					}
 					else
 					{
-						this.AcMainTabControl.Items.Insert(num, this.TabP2PCommunity);
+						this.AcMainTabControl.Items.Insert(nToolsIndex, this.TabP2PCommunity);
 					}
 				}
 			}
@@ -2427,10 +2411,9 @@ namespace Access_Connections
 			string text = accessText.Text;
 			if (text.Equals(AccessConnectionsResource.BASIC))
 			{
-				int num = 0;
-				num = this.AcPrfMgr.GetWlChar(this.m_cViewWirelessLAN.m_strPnpID, (int)Window1.ACSVCWL_ISCALPELLA_MODEL_DETECTED);
+				int nWlChar = this.AcPrfMgr.GetWlChar(this.m_cViewWirelessLAN.m_strPnpID, (int)Window1.ACSVCWL_ISCALPELLA_MODEL_DETECTED);
 				RegHlpr regHlpr = new RegHlpr(this);
-				this.__ShowSoftAPUI(this.IsSoftAPEnabledByITAdmin() && num != 1 && !regHlpr.IsSoftAPDisabled());
+				this.__ShowSoftAPUI(this.IsSoftAPEnabledByITAdmin() && nWlChar != 1 && !regHlpr.IsSoftAPDisabled());
 				return;
 			}
 			this.__ShowSoftAPUI(false);
@@ -2446,14 +2429,14 @@ namespace Access_Connections
 			string text = accessText.Text;
 			if (text.Equals(AccessConnectionsResource.BASIC))
 			{
-				ToolsAdvanced content = new ToolsAdvanced(this);
-				this.FrameToolsTab.Navigate(content);
+				ToolsAdvanced toolsAdvanced = new ToolsAdvanced(this);
+				this.FrameToolsTab.Navigate(toolsAdvanced);
 				return;
 			}
 			if (text.Equals(AccessConnectionsResource.ADVANCED))
 			{
-				ToolsBasic content2 = new ToolsBasic(this);
-				this.FrameToolsTab.Navigate(content2);
+				ToolsBasic toolsBasic = new ToolsBasic(this);
+				this.FrameToolsTab.Navigate(toolsBasic);
 			}
 		}
 
@@ -2523,9 +2506,9 @@ namespace Access_Connections
 				}
 			case AcModUiConfigDetails.ProfileComboBox.AdvancedOnly:
 				{
-					AccessText accessText2 = (AccessText)this.BtnAdvanced.Content;
-					string text2 = accessText2.Text;
-					if (text2.Equals(AccessConnectionsResource.BASIC))
+					AccessText accessText = (AccessText)this.BtnAdvanced.Content;
+					string text = accessText.Text;
+					if (text.Equals(AccessConnectionsResource.BASIC))
 					{
 						this.ShowOrHideMainComboBox(true);
 						return;
@@ -2564,10 +2547,10 @@ namespace Access_Connections
 				this.m_cViewWirelessLAN.ShowDetailStatus(false);
 				this.m_cViewWwan.ShowDetailStatus(false);
 				this.m_cViewWiMax.ShowDetailStatus(false);
-				ToolsBasic content = new ToolsBasic(this);
-				this.FrameToolsTab.Navigate(content);
-				EditLocationSettings content2 = new EditLocationSettings(this);
-				this.FrameMyLocSettings.Navigate(content2);
+				ToolsBasic toolsBasic = new ToolsBasic(this);
+				this.FrameToolsTab.Navigate(toolsBasic);
+				EditLocationSettings editLocationSettings = new EditLocationSettings(this);
+				this.FrameMyLocSettings.Navigate(editLocationSettings);
 				this.BtnAdvanced.Content = this.GetAccessText(AccessConnectionsResource.ADVANCED);
 				this.TabTools.Style = (Style)this.TryFindResource("Options Tab");
 			}
@@ -2576,10 +2559,10 @@ namespace Access_Connections
 				this.ShowOrHideP2PTab();
 				this.ShowOrHideSoftAPTab();
 				this.m_cViewWirelessLAN.BtnDetails.Visibility = Visibility.Visible;
-				AdvLocSettings content3 = new AdvLocSettings(this);
-				this.FrameMyLocSettings.Navigate(content3);
-				ToolsAdvanced content4 = new ToolsAdvanced(this);
-				this.FrameToolsTab.Navigate(content4);
+				AdvLocSettings advLocSettings = new AdvLocSettings(this);
+				this.FrameMyLocSettings.Navigate(advLocSettings);
+				ToolsAdvanced toolsAdvanced = new ToolsAdvanced(this);
+				this.FrameToolsTab.Navigate(toolsAdvanced);
 				this.BtnAdvanced.Content = this.GetAccessText(AccessConnectionsResource.BASIC);
 				this.TabTools.Style = (Style)this.TryFindResource("Tools Tab");
 				this.m_cViewWirelessLAN.ShowDetailStatus(true);
@@ -2656,9 +2639,9 @@ namespace Access_Connections
 		public bool IsCreateDisabled()
 		{
 			uint dwPNPol = 0u;
-			uint num = 0u;
+			uint dwReserved = 0u;
 			uint dwPCPSettings = 0u;
-			this.AcPrfMgr.ReadCCPSettings(out dwPNPol, out num, out dwPCPSettings);
+			this.AcPrfMgr.ReadCCPSettings(out dwPNPol, out dwReserved, out dwPCPSettings);
 			bool flag = (dwPNPol & CCP_DISABLE_CREATE_LOC_PRF) > 0u;
 			return flag;
 		}
@@ -2670,9 +2653,9 @@ namespace Access_Connections
 		public bool IsSoftAPEnabledByITAdmin()
 		{
 			uint dwPNPol = 0u;
-			uint num = 0u;
+			uint dwReserved = 0u;
 			uint dwPCPSettings = 0u;
-			this.AcPrfMgr.ReadCCPSettings(out dwPNPol, out num, out dwPCPSettings);
+			this.AcPrfMgr.ReadCCPSettings(out dwPNPol, out dwReserved, out dwPCPSettings);
 			bool flag = (dwPNPol & CCP_ADM_DISABLE_SOFTAP) == 0u && (dwPCPSettings & PCP_SET_INET_CONN_SHARING) == 0u;
 			return flag;
 		}
@@ -2755,32 +2738,32 @@ namespace Access_Connections
 			{
 				return false;
 			}
-			ACMADPTSETTINGS[] array = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
-			if (array != null)
+			ACMADPTSETTINGS[] adptSettings = (ACMADPTSETTINGS[])acmLocation.m_vAdptSettings;
+			if (adptSettings != null)
 			{
 				if (acmLocation.m_szActiveAdptPnpId != "")
 				{
-					if (array.Length > 1)
+					if (adptSettings.Length > 1)
 					{
-						for (int i = 0; i < array.Length; i++)
+						for (int i = 0; i < adptSettings.Length; i++)
 						{
-							if (array[i].m_szPnpId.CompareTo(acmLocation.m_szActiveAdptPnpId) == 0)
+							if (adptSettings[i].m_szPnpId.CompareTo(acmLocation.m_szActiveAdptPnpId) == 0)
 							{
-								this.m_sCurrentAdptSettings = array[i];
+								this.m_sCurrentAdptSettings = adptSettings[i];
 								break;
 							}
 						}
 					}
 					else
 					{
-						this.m_sCurrentAdptSettings = array[0];
+						this.m_sCurrentAdptSettings = adptSettings[0];
 					}
 				}
 				else
 				{
-					if (array.Length > 0)
+					if (adptSettings.Length > 0)
 					{
-						this.m_sCurrentAdptSettings = array[0];
+						this.m_sCurrentAdptSettings = adptSettings[0];
 					}
 					else
 					{
@@ -2800,17 +2783,14 @@ namespace Access_Connections
 			Array locationList = this.AcPrfMgr.GetLocationList();
 			if (locationList != null)
 			{
-				foreach (string text in locationList)
+				foreach (string strProfileName in locationList)
 				{
-					ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(text);
+					ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(strProfileName);
 					if (acmLocation.m_bIsMonitorModeProfile != 1)
 					{
-						bool flag = false;
-						bool lanConnStatus = false;
-						flag = this.AcPrfMgr.GetProfileStatus(text, lanConnStatus);
-						if (flag && acmLocation.m_bIsTempProfile == 0 && this.IsProfileUsingActiveAdater(text, adapterType))
+						if (this.AcPrfMgr.GetProfileStatus(strProfileName, false) && acmLocation.m_bIsTempProfile == 0 && this.IsProfileUsingActiveAdater(strProfileName, adapterType))
 						{
-							return text;
+							return strProfileName;
 						}
 					}
 				}
@@ -2827,16 +2807,16 @@ namespace Access_Connections
 		{
 			int result = 0;
 			bool bMasterRadioOn = false;
-			int num = this.AcPrfMgr.IsSoftwareControlledMasterRadioSwitchPresent(out bMasterRadioOn);
-			if (num != 0)
+			int nResult = this.AcPrfMgr.IsSoftwareControlledMasterRadioSwitchPresent(out bMasterRadioOn);
+			if (nResult != 0)
 			{
 				return 0;
 			}
 			if (bMasterRadioOn)
 			{
 				bool bMasterRadioOnInBIOS = false;
-				num = this.AcPrfMgr.GetSoftwareControlledMasterRadioStateFromBIOS(out bMasterRadioOnInBIOS);
-				if (num == 0)
+				nResult = this.AcPrfMgr.GetSoftwareControlledMasterRadioStateFromBIOS(out bMasterRadioOnInBIOS);
+				if (nResult == 0)
 				{
 					if (!bMasterRadioOnInBIOS)
 					{
@@ -2849,19 +2829,18 @@ namespace Access_Connections
 					}
 					else
 					{
-						bool flag = false;
-						ACM_BIOS_RADIO_TYPE radioType2 = radioType;
-						num = this.AcPrfMgr.GetSoftwareControlledDeviceRadioStateInBIOS(radioType2, out flag);
-						if (num == 0)
+						bool bDeviceRadioOn = false;
+						nResult = this.AcPrfMgr.GetSoftwareControlledDeviceRadioStateInBIOS(radioType, out bDeviceRadioOn);
+						if (nResult == 0)
 						{
-							if (flag)
+							if (bDeviceRadioOn)
 							{
 								result = 2;
 							}
 							else
 							{
-								MessageBoxResult messageBoxResult2 = MessageBox.Show(this,AccessConnectionsResource.WARN_MASTER_OR_INDIVIDUAL_RADIO_OFF, AccessConnectionsResource.AccessConnections, MessageBoxButton.YesNo, MessageBoxImage.Asterisk);
-								if (messageBoxResult2 == MessageBoxResult.Yes)
+								MessageBoxResult messageBoxResult = MessageBox.Show(this,AccessConnectionsResource.WARN_MASTER_OR_INDIVIDUAL_RADIO_OFF, AccessConnectionsResource.AccessConnections, MessageBoxButton.YesNo, MessageBoxImage.Asterisk);
+								if (messageBoxResult == MessageBoxResult.Yes)
 								{
 									this.LaunchTpFnF5App();
 								}
@@ -2907,11 +2886,11 @@ namespace Access_Connections
 		private void pbConnProgress_Update()
 		{
 			ACMEVENT eventFromId = this.AcPrfMgr.GetEventFromId(0);
-			string text = eventFromId.m_szProfileName;
-			int num = 0;
+			string strTrace = eventFromId.m_szProfileName;
+			int nStage = 0;
 			AcProgressHashTable.ACEVENT_STAGE_ENUM eStage = AcProgressHashTable.ACEVENT_STAGE_ENUM.ACEVENT_STAGE_UNKNOWN;
 			ACM_ADPT_TYPE eAdptType = ACM_ADPT_TYPE.ACM_ADPT_TYPE_UNKNOWN;
-			bool flag = false;
+			bool bGsmWan = false;
 			if (this.IsProfileNameExists(eventFromId.m_szProfileName))
 			{
 				ACMLOCATION acmLocation = this.AcPrfMgr.GetLocation(eventFromId.m_szProfileName);
@@ -2937,64 +2916,64 @@ namespace Access_Connections
 							// cards use the WAN table.
 							if (wanAdapterSupportType == eMWANAdptSupportType.MWAN_ADPT_GSM_SPT || wanAdapterSupportType == eMWANAdptSupportType.MWAN_ADPT_GSM_W_FIREWIRE_SPT)
 							{
-								flag = true;
+								bGsmWan = true;
 							}
 						}
 					}
 				}
 			}
-			while (num < eventFromId.m_dwStageSize)
+			while (nStage < eventFromId.m_dwStageSize)
 			{
-				eStage = (AcProgressHashTable.ACEVENT_STAGE_ENUM)eventFromId.m_dwStageId[num];
-				uint num2 = 0u;
+				eStage = (AcProgressHashTable.ACEVENT_STAGE_ENUM)eventFromId.m_dwStageId[nStage];
+				uint nPercent = 0u;
 				switch (eAdptType)
 				{
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_PROFILE:
 					if (this.m_acProgressHashTable.m_HashTableMULTIPRFEVENTS.ContainsKey(eStage))
 					{
-						num2 = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableMULTIPRFEVENTS[eStage]);
+						nPercent = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableMULTIPRFEVENTS[eStage]);
 					}
 					break;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET:
 					if (this.m_acProgressHashTable.m_HashTableLANEVENTS.ContainsKey(eStage))
 					{
-						num2 = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableLANEVENTS[eStage]);
+						nPercent = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableLANEVENTS[eStage]);
 					}
 					break;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN:
 					if (this.m_acProgressHashTable.m_HashTableWLANEVENTS.ContainsKey(eStage))
 					{
-						num2 = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWLANEVENTS[eStage]);
+						nPercent = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWLANEVENTS[eStage]);
 					}
 					break;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN:
-					if (flag)
+					if (bGsmWan)
 					{
 						if (this.m_acProgressHashTable.m_HashTableWANMODEMEVENTS.ContainsKey(eStage))
 						{
-							num2 = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWANMODEMEVENTS[eStage]);
+							nPercent = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWANMODEMEVENTS[eStage]);
 						}
 					}
 					else if (this.m_acProgressHashTable.m_HashTableWANEVENTS.ContainsKey(eStage))
 					{
-						num2 = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWANEVENTS[eStage]);
+						nPercent = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWANEVENTS[eStage]);
 					}
 					break;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX:
 					if (this.m_acProgressHashTable.m_HashTableWIMAXEVENTS.ContainsKey(eStage))
 					{
-						num2 = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWIMAXEVENTS[eStage]);
+						nPercent = Convert.ToUInt32(this.m_acProgressHashTable.m_HashTableWIMAXEVENTS[eStage]);
 					}
 					break;
 				}
-				if ((double)num2 > this.pbConnProgress.Value)
+				if ((double)nPercent > this.pbConnProgress.Value)
 				{
-					this.pbConnProgress.Value = (double)num2;
+					this.pbConnProgress.Value = (double)nPercent;
 				}
-				text += string.Format("  AccessConnections:ProgressEvent={0:D2}", eventFromId.m_dwStageId[num]);
-				num++;
+				strTrace += string.Format("  AccessConnections:ProgressEvent={0:D2}", eventFromId.m_dwStageId[nStage]);
+				nStage++;
 			}
-			Trace.Write(text);
+			Trace.Write(strTrace);
 		}
 
 		private void TabSoftAP_Loaded(object sender, System.Windows.RoutedEventArgs e)
