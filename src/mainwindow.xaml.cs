@@ -592,8 +592,7 @@ namespace Access_Connections
 			this.m_cViewWiMax = new ViewWiMax(this);
 			this.m_cViewOtherConn = new ViewOtherConnections(this);
 			this.ShowOrHideAirplaneMode();
-			AcAllWlanAdptsInfo allWlanAdaptersInfo = default(AcAllWlanAdptsInfo);
-			allWlanAdaptersInfo = this.m_cViewWirelessLAN.GetAllWlanAdaptersInfo();
+			AcAllWlanAdptsInfo allWlanAdaptersInfo = this.m_cViewWirelessLAN.GetAllWlanAdaptersInfo();
 			if (allWlanAdaptersInfo.nNumOfWLAdapters == 0)
 			{
 				this.RBtnWLAN.IsEnabled = false;
@@ -634,8 +633,7 @@ namespace Access_Connections
 					this.m_cViewWwan.m_bIsSupportEventDrivenWanCard = false;
 				}
 			}
-			AcAllWiMaxAdptsInfo allWiMaxAdaptersInfo = default(AcAllWiMaxAdptsInfo);
-			allWiMaxAdaptersInfo = this.m_cViewWiMax.GetAllWiMaxAdaptersInfo();
+			AcAllWiMaxAdptsInfo allWiMaxAdaptersInfo = this.m_cViewWiMax.GetAllWiMaxAdaptersInfo();
 			if (allWiMaxAdaptersInfo.nNumOfWiMaxAdapters == 0)
 			{
 				this.RBtnWiMax.IsEnabled = false;
@@ -713,7 +711,7 @@ namespace Access_Connections
 			{
 				if (!this.IsAnyProfileConnected() && this.RBtnWiMax.IsEnabled && this.m_objAcModUiConfigDetails.eWiMax == AcModUiConfigDetails.ShowOrHide.Show)
 				{
-					this.RBtnWiMax.IsChecked = new bool?(true);
+					this.RBtnWiMax.IsChecked = true;
 				}
 				else
 				{
@@ -877,43 +875,43 @@ namespace Access_Connections
 		{
 			if (this.m_cViewWirelessLAN.IsWlanProfileConnected() && this.RBtnWLAN.IsEnabled)
 			{
-				this.RBtnWLAN.IsChecked = new bool?(true);
+				this.RBtnWLAN.IsChecked = true;
 				return;
 			}
 			if (this.m_cViewWwan.IsWwanProfileConnected() && this.RBtnWWAN.IsEnabled)
 			{
-				this.RBtnWWAN.IsChecked = new bool?(true);
+				this.RBtnWWAN.IsChecked = true;
 				return;
 			}
 			if (this.m_cViewWiMax.IsWiMaxProfileConnected() && this.RBtnWiMax.IsEnabled)
 			{
-				this.RBtnWiMax.IsChecked = new bool?(true);
+				this.RBtnWiMax.IsChecked = true;
 				return;
 			}
 			if (this.m_cViewOtherConn.IsEthernetProfileConnected() || this.m_cViewOtherConn.IsModemProfileConnected())
 			{
 				if (this.RBtnOtherConn.IsEnabled)
 				{
-					this.RBtnOtherConn.IsChecked = new bool?(true);
+					this.RBtnOtherConn.IsChecked = true;
 					return;
 				}
 			}
 			if (this.RBtnWLAN.IsEnabled)
 			{
-				this.RBtnWLAN.IsChecked = new bool?(true);
+				this.RBtnWLAN.IsChecked = true;
 				return;
 			}
 			if (this.RBtnWWAN.IsEnabled)
 			{
-				this.RBtnWWAN.IsChecked = new bool?(true);
+				this.RBtnWWAN.IsChecked = true;
 				return;
 			}
 			if (this.RBtnWiMax.IsEnabled)
 			{
-				this.RBtnWiMax.IsChecked = new bool?(true);
+				this.RBtnWiMax.IsChecked = true;
 				return;
 			}
-			this.RBtnOtherConn.IsChecked = new bool?(true);
+			this.RBtnOtherConn.IsChecked = true;
 		}
 
 		/// <summary>
@@ -933,14 +931,14 @@ namespace Access_Connections
 				}
 				if (this.m_cViewWirelessLAN.m_bIsAnyProfileConnected)
 				{
-					this.RBtnWLAN.IsChecked = new bool?(true);
+					this.RBtnWLAN.IsChecked = true;
 					// A connected Wi-Fi page starts its own 200 ms timer after the radio switch,
 					// which lets the page finish loading before it acts.
 					this.m_cViewWirelessLAN.m_timerWiFiLoaded.Interval = new TimeSpan(0, 0, 0, 0, 200);
 					this.m_cViewWirelessLAN.m_timerWiFiLoaded.Start();
 					return;
 				}
-				this.RBtnWLAN.IsChecked = new bool?(true);
+				this.RBtnWLAN.IsChecked = true;
 			}
 		}
 
@@ -1034,8 +1032,7 @@ namespace Access_Connections
 
 		public void EnableDisableControlsOnDeviceChange()
 		{
-			AcAllWlanAdptsInfo allWlanAdaptersInfo = default(AcAllWlanAdptsInfo);
-			allWlanAdaptersInfo = this.m_cViewWirelessLAN.GetAllWlanAdaptersInfo();
+			AcAllWlanAdptsInfo allWlanAdaptersInfo = this.m_cViewWirelessLAN.GetAllWlanAdaptersInfo();
 			if (allWlanAdaptersInfo.nNumOfWLAdapters == 0)
 			{
 				this.RBtnWLAN.IsEnabled = false;
@@ -1058,8 +1055,7 @@ namespace Access_Connections
 				this.m_cViewWwan.IsEnabled = true;
 				this.m_cViewWwan.SetDefaultTowerDetails();
 			}
-			AcAllWiMaxAdptsInfo allWiMaxAdaptersInfo = default(AcAllWiMaxAdptsInfo);
-			allWiMaxAdaptersInfo = this.m_cViewWiMax.GetAllWiMaxAdaptersInfo();
+			AcAllWiMaxAdptsInfo allWiMaxAdaptersInfo = this.m_cViewWiMax.GetAllWiMaxAdaptersInfo();
 			RegHlpr regHlpr = new RegHlpr(this);
 			if (allWiMaxAdaptersInfo.nNumOfWiMaxAdapters == 0)
 			{
@@ -1262,7 +1258,7 @@ namespace Access_Connections
 				if (this.m_sCurrentAdptSettings.m_bSetSecuritySettings == 1)
 				{
 					this.m_bFirewallEnabled = Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bEnableFirewall);
-					this.m_bSystemSecurityEnabled = Convert.ToBoolean(Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bDisableFileSharing) && Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bDisableInetCxnSharing));
+					this.m_bSystemSecurityEnabled = Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bDisableFileSharing) && Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bDisableInetCxnSharing);
 				}
 				switch (this.m_sAdptType)
 				{
@@ -1360,12 +1356,12 @@ namespace Access_Connections
 				// shows as 54 Mbps. The switch happens at 10000, which is 1 Mbps.
 				if (wlConnectionStatus.dwDataRate < 10000u)
 				{
-					dSpeed = (double)wlConnectionStatus.dwDataRate / 10.0;
+					dSpeed = wlConnectionStatus.dwDataRate / 10.0;
 					strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.KBPS;
 				}
 				else
 				{
-					dSpeed = (double)wlConnectionStatus.dwDataRate / 10000.0;
+					dSpeed = wlConnectionStatus.dwDataRate / 10000.0;
 					strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.MBPS;
 				}
 			}
@@ -1377,12 +1373,12 @@ namespace Access_Connections
 					double dSpeed = 0.0;
 					if (this.m_sCurrentAdptSettings.m_dwAdptSpeed < 10000u)
 					{
-						dSpeed = (double)this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10.0;
+						dSpeed = this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10.0;
 						strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.KBPS;
 					}
 					else
 					{
-						dSpeed = (double)this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10000.0;
+						dSpeed = this.m_sCurrentAdptSettings.m_dwAdptSpeed / 10000.0;
 						strAdapter = strAdapter + " - " + dSpeed.ToString() + AccessConnectionsResource.MBPS;
 					}
 				}
@@ -1409,7 +1405,7 @@ namespace Access_Connections
 				bool bConnected = this.AcPrfMgr.GetProfileStatus(this.m_strConnectedProfileName, true);
 				// While a built-in VPN is connected, its own address replaces the adapter's. A
 				// custom dialer keeps the adapter address.
-				if (Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bEnableVpn) && Convert.ToBoolean(bConnected))
+				if (Convert.ToBoolean(this.m_sCurrentAdptSettings.m_bEnableVpn) && bConnected)
 				{
 					ACMVPNSETTINGS m_VpnSettings = this.m_sCurrentAdptSettings.m_VpnSettings;
 					if (m_VpnSettings.m_szCustomDialer.Length == 0)
@@ -1555,14 +1551,7 @@ namespace Access_Connections
 				strSecurity = "802.1x / " + strAuthMode + " / TTLS / " + strCipher;
 				return strSecurity;
 			}
-			strSecurity = string.Concat(new string[]
-			{
-				"802.1x / ",
-				strAuthMode,
-				" / ",
-				strCipher,
-				" / EAP"
-			});
+			strSecurity = "802.1x / " + strAuthMode + " / " + strCipher + " / EAP";
 			return strSecurity;
 		}
 
@@ -1781,8 +1770,7 @@ namespace Access_Connections
 				// shown.
 				if (LPARAM_WAN_SCAN_COMPLETED == lParam.ToInt32())
 				{
-					bool? isChecked = this.RBtnWWAN.IsChecked;
-					if (isChecked.Value)
+					if (this.RBtnWWAN.IsChecked.Value)
 					{
 						this.m_cViewWwan.GetCacheGSMNetworks();
 					}
@@ -1971,17 +1959,17 @@ namespace Access_Connections
 				switch (eAdptType)
 				{
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIRELESS_LAN:
-					this.RBtnWLAN.IsChecked = new bool?(true);
+					this.RBtnWLAN.IsChecked = true;
 					return;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WWAN:
-					this.RBtnWWAN.IsChecked = new bool?(true);
+					this.RBtnWWAN.IsChecked = true;
 					return;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_WIMAX:
-					this.RBtnWiMax.IsChecked = new bool?(true);
+					this.RBtnWiMax.IsChecked = true;
 					return;
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_ETHERNET:
 				case ACM_ADPT_TYPE.ACM_ADPT_TYPE_MODEM:
-					this.RBtnOtherConn.IsChecked = new bool?(true);
+					this.RBtnOtherConn.IsChecked = true;
 					return;
 				}
 			}
@@ -1993,22 +1981,19 @@ namespace Access_Connections
 		/// </summary>
 		public void UpDateConnectionStatus()
 		{
-			bool? isChecked = this.RBtnWLAN.IsChecked;
-			if (isChecked.Value)
+			if (this.RBtnWLAN.IsChecked.Value)
 			{
 				this.m_cViewWirelessLAN.RefreshUIStatus();
 			}
 			else
 			{
-				isChecked = this.RBtnWWAN.IsChecked;
-				if (isChecked.Value)
+				if (this.RBtnWWAN.IsChecked.Value)
 				{
 					this.m_cViewWwan.UpDateConnectionStatus();
 				}
 				else
 				{
-					isChecked = this.RBtnWiMax.IsChecked;
-					if (isChecked.Value)
+					if (this.RBtnWiMax.IsChecked.Value)
 					{
 						this.m_cViewWiMax.UpDateConnectionStatus();
 					}
@@ -2642,8 +2627,7 @@ namespace Access_Connections
 			uint dwReserved = 0u;
 			uint dwPCPSettings = 0u;
 			this.AcPrfMgr.ReadCCPSettings(out dwPNPol, out dwReserved, out dwPCPSettings);
-			bool flag = (dwPNPol & CCP_DISABLE_CREATE_LOC_PRF) > 0u;
-			return flag;
+			return (dwPNPol & CCP_DISABLE_CREATE_LOC_PRF) > 0u;
 		}
 
 		/// <summary>
@@ -2656,8 +2640,7 @@ namespace Access_Connections
 			uint dwReserved = 0u;
 			uint dwPCPSettings = 0u;
 			this.AcPrfMgr.ReadCCPSettings(out dwPNPol, out dwReserved, out dwPCPSettings);
-			bool flag = (dwPNPol & CCP_ADM_DISABLE_SOFTAP) == 0u && (dwPCPSettings & PCP_SET_INET_CONN_SHARING) == 0u;
-			return flag;
+			return (dwPNPol & CCP_ADM_DISABLE_SOFTAP) == 0u && (dwPCPSettings & PCP_SET_INET_CONN_SHARING) == 0u;
 		}
 
 		private void cmHelpAConWeb_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -2966,9 +2949,9 @@ namespace Access_Connections
 					}
 					break;
 				}
-				if ((double)nPercent > this.pbConnProgress.Value)
+				if (nPercent > this.pbConnProgress.Value)
 				{
-					this.pbConnProgress.Value = (double)nPercent;
+					this.pbConnProgress.Value = nPercent;
 				}
 				strTrace += string.Format("  AccessConnections:ProgressEvent={0:D2}", eventFromId.m_dwStageId[nStage]);
 				nStage++;
