@@ -75,7 +75,7 @@ namespace Access_Connections
                 // firewall image click path below returns silently in the same case.
                 if (!m_objMainWindow.AcPrfMgr.GetAdapterMediaConnectionStatus(strEthernetPnpID))
                 {
-                    System.Windows.MessageBox.Show((Window)m_objMainWindow, Access_Connections.Resource.AccessConnectionsResource.WARN_PLUGIN_ETHERNET_CABLE,
+                    System.Windows.MessageBox.Show(m_objMainWindow, Access_Connections.Resource.AccessConnectionsResource.WARN_PLUGIN_ETHERNET_CABLE,
                                 Access_Connections.Resource.AccessConnectionsResource.AccessConnections,
                                 MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
@@ -338,7 +338,7 @@ namespace Access_Connections
                 {
                     ACMLOCATION acmLocationInfo = m_objMainWindow.AcPrfMgr.GetLocation(strProfileName);
                     ACMADPTSETTINGS[] aAdptSettings = (ACMADPTSETTINGS[])acmLocationInfo.m_vAdptSettings;
-                    // Modem BT adapter is the type ACMADT_MODEM and only 1 adapter in the profile
+                    // Modem BT adapter is the type ACM_ADPT_TYPE_MODEM and only 1 adapter in the profile
                     if (aAdptSettings.Length > 0 && aAdptSettings.Length == 1 && aAdptSettings[0].m_eAdptType == AdptType
                         && aAdptSettings[0].m_szAdptDescr.Contains("Standard Modem over Bluetooth link"))
                     {
@@ -433,8 +433,8 @@ namespace Access_Connections
             // Only limited users are restricted. Everyone else can always apply.
             if (m_objMainWindow.m_bLimitedUser)
             {
-                RegHlpr RegHlpr = new RegHlpr(m_objMainWindow);
-                int nOptions = RegHlpr.GetNetworkOptions();
+                RegHlpr regHlpr = new RegHlpr(m_objMainWindow);
+                int nOptions = regHlpr.GetNetworkOptions();
                 // Bit 1 of the network options lets all users apply profiles. Without it, a
                 // limited user may act only on a profile that belongs to them.
                 bool bAllowAllUsersToApplyProfile = (nOptions & AC_ALLOW_ALL_USERS_TO_APPLY_BIT) > 0;
@@ -581,9 +581,9 @@ namespace Access_Connections
                 if (BtnEthernetConn.ContextMenu != null && BtnEthernetConn.ContextMenu.Items != null
                     && BtnEthernetConn.ContextMenu.Items.Count == 1)
                 {
-                    ACMLOCATION strProfileInfo = m_objMainWindow.AcPrfMgr.GetLocation(m_strConnectedEthernetProfileName);
+                    ACMLOCATION acmProfileInfo = m_objMainWindow.AcPrfMgr.GetLocation(m_strConnectedEthernetProfileName);
                     EditLocationSettings cEditLocSetting = new EditLocationSettings(m_objMainWindow);
-                    bool IsModifyable = cEditLocSetting.IsProfileModifyable(strProfileInfo);
+                    bool IsModifyable = cEditLocSetting.IsProfileModifyable(acmProfileInfo);
                     ((MenuItem)BtnEthernetConn.ContextMenu.Items[0]).IsEnabled = IsModifyable;
                 }
                 BtnEthernetConn.ContextMenu.IsOpen = true;
@@ -633,9 +633,9 @@ namespace Access_Connections
                 if (BtnModemConn.ContextMenu != null && BtnModemConn.ContextMenu.Items != null
                     && BtnModemConn.ContextMenu.Items.Count == 1)
                 {
-                    ACMLOCATION strProfileInfo = m_objMainWindow.AcPrfMgr.GetLocation(m_strConnectedModemProfileName);
+                    ACMLOCATION acmProfileInfo = m_objMainWindow.AcPrfMgr.GetLocation(m_strConnectedModemProfileName);
                     EditLocationSettings cEditLocSetting = new EditLocationSettings(m_objMainWindow);
-                    bool IsModifyable = cEditLocSetting.IsProfileModifyable(strProfileInfo);
+                    bool IsModifyable = cEditLocSetting.IsProfileModifyable(acmProfileInfo);
                     ((MenuItem)BtnModemConn.ContextMenu.Items[0]).IsEnabled = IsModifyable;
                 }
                 BtnModemConn.ContextMenu.IsOpen = true;
@@ -1157,7 +1157,7 @@ namespace Access_Connections
                 bool bIsVpnActivated = m_objMainWindow.AcPrfMgr.GetProfileStatus(m_strConnectedEthernetProfileName, true);
                 // The VPN address replaces the adapter address only when the profile enables VPN
                 // and the live status check with the VPN flag reports it active.
-                if (Convert.ToBoolean(m_sCurrentEthernetAdptSettings.m_bEnableVpn) && Convert.ToBoolean(bIsVpnActivated))
+                if (Convert.ToBoolean(m_sCurrentEthernetAdptSettings.m_bEnableVpn) && bIsVpnActivated)
                 {
                     ACMVPNSETTINGS vpnSettings = m_sCurrentEthernetAdptSettings.m_VpnSettings;
                     // VPN address lookup uses the phonebook entry name and runs only when no
@@ -1248,7 +1248,7 @@ namespace Access_Connections
 
                 // See whether VPN is present for this profile, if yes then check whether VPN is activated
                 bool bIsVpnActivated = m_objMainWindow.AcPrfMgr.GetProfileStatus(m_strConnectedModemProfileName, true);
-                if (Convert.ToBoolean(m_sCurrentModemAdptSettings.m_bEnableVpn) && Convert.ToBoolean(bIsVpnActivated))
+                if (Convert.ToBoolean(m_sCurrentModemAdptSettings.m_bEnableVpn) && bIsVpnActivated)
                 {
                     ACMVPNSETTINGS vpnSettings = m_sCurrentModemAdptSettings.m_VpnSettings;
                     if (vpnSettings.m_szCustomDialer.Length == 0)
